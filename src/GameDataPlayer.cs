@@ -1,0 +1,355 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Serialisable form of the player written to and read from the save file.
+/// </summary>
+public class GameDataSavePlayer
+{
+    public string PlayerName;
+    public int Level;
+    public int Experience;
+
+    // The players soft currency.
+    public int SoftCurrency;
+
+    // The players hard currency.
+    public int HardCurrency;
+
+    // Skill ID
+    public Dictionary<int, int> SkillLevels;
+
+    // All weapon IDs the player owns.
+    public List<int> WeaponIDs;
+
+    // The ID of the player's equipped weapon.
+    public int EquippedWeaponID;
+}
+
+// Defines the player.
+public class GameDataPlayer
+{
+    public const string DEFAULT_PLAYER_NAME = "Agorai";
+
+    // The players current level.
+    private int m_level = 1;
+
+    // The players total experience.
+    private int m_experience;
+
+    // The players soft currency.
+    private int m_softCurrency;
+
+    // The players hard currency.
+    private int m_hardCurrency;
+
+    private string m_playerName = DEFAULT_PLAYER_NAME;
+
+    // Player's skills.
+    private Dictionary<int, int> m_skillLevels = new Dictionary<int, int>();
+
+    public GameDataPlayer()
+    {
+    }
+
+    public GameDataPlayer(string playerName)
+    {
+        m_playerName = playerName;
+    }
+
+    public void Reset()
+    {
+        m_level = 1;
+        m_experience = 0;
+        m_softCurrency = 0;
+        m_hardCurrency = 0;
+        m_skillLevels.Clear();
+    }
+
+    public void Load(GameDataSavePlayer saveData)
+    {
+        m_level = saveData.Level;
+        m_experience = saveData.Experience;
+        m_softCurrency = saveData.SoftCurrency;
+        m_hardCurrency = saveData.HardCurrency;
+        // Uses the saved dictionary itself, not a copy.
+        m_skillLevels = saveData.SkillLevels;
+
+        GameData data = GameData.GetInstance();
+        Inventory inventory = data.GetInventory();
+        // Weapons are appended to the shared inventory, so it should be cleared beforehand or IDs
+        // repeat; equipping happens after adding because EquipWeapon only accepts owned weapons.
+        for (int i = 0; i < saveData.WeaponIDs.Count; ++i)
+        {
+            inventory.AddWeapon(saveData.WeaponIDs[i]);
+        }
+
+        inventory.EquipWeapon(data.GetAssetsData().GetWeaponAsset(saveData.EquippedWeaponID));
+    }
+
+    public void AddCurrency(ECurrencyType type, int amount)
+    {
+        if (type == ECurrencyType.SoftCurrency)
+        {
+            // Currency types other than soft and hard are ignored.
+            m_softCurrency += amount;
+        }
+        else if (type == ECurrencyType.HardCurrency)
+        {
+            m_hardCurrency += amount;
+        }
+    }
+
+    public int GetCurrency(ECurrencyType type)
+    {
+        if (type == ECurrencyType.SoftCurrency)
+        {
+            return m_softCurrency;
+        }
+        else if (type == ECurrencyType.HardCurrency)
+        {
+            return m_hardCurrency;
+        }
+        else
+        {
+            return 0;
+        }
+    }
+
+    public void AddExperience(int experience)
+    {
+        m_experience += experience;
+        // At most one level is gained per call; surplus experience carries over, e.g. 120 earned
+        // against a threshold of 100 leaves 20 and adds one level.
+        if (m_experience >= SkillSystem.GetNextLevelExperience(m_level))
+        {
+            m_experience -= SkillSystem.GetNextLevelExperience(m_level);
+            m_level += 1;
+        }
+    }
+
+    #region MULTIPLIERS
+    /// <summary>
+    /// Skill and premium bonuses are percentages added to 1; e.g. a skill value of 10 with the
+    /// premium key gives 1 + 30 / 100 = 1.3.
+    /// </summary>
+    public float GetHardCurrencyRewardMultiplier()
+    {
+        float multiplier = 1.0f;
+        float rewardAmount = 0.0f;
+        if (HasSkill(4))
+        {
+            rewardAmount += SkillSystem.GetSkillValue(4);
+        }
+        if (GameData.GetInstance().HasPremiumKey() == true)
+        {
+            rewardAmount += 20f;
+        }
+
+        if (rewardAmount != 0.0f)
+        {
+            multiplier += (rewardAmount / 100.0f);
+        }
+
+        return multiplier;
+    }
+
+    public float GetSoftCurrencyRewardMultiplier()
+    {
+        float multiplier = 1.0f;
+        float rewardAmount = 0.0f;
+        if (HasSkill(2))
+        {
+            rewardAmount += SkillSystem.GetSkillValue(2);
+        }
+        if (GameData.GetInstance().HasPremiumKey() == true)
+        {
+            rewardAmount += 20f;
+        }
+         
+        if (rewardAmount != 0.0f)
+        {
+            multiplier += (rewardAmount / 100.0f);
+        }
+
+        return multiplier;
+    }
+
+    public float GetExperienceRewardMultiplier()
+    {
+        float multiplier = 1.0f;
+        float rewardAmount = 0.0f;
+        if (GameData.GetInstance().HasPremiumKey() == true)
+        {
+            rewardAmount += 20f;
+        }
+         
+
+        if (rewardAmount != 0.0f)
+        {
+            multiplier += (rewardAmount / 100.0f);
+        }
+
+        return multiplier;
+    }
+    #endregion
+
+    public int GetLevel()
+    {
+        return m_level;
+    }
+
+    public void SetCheatLevel(int level)
+    {
+        m_level = level;
+    }
+
+    public int GetExperience()
+    {
+        return m_experience;
+    }
+
+    public string GetPlayerName()
+    {
+        return m_playerName;
+    }
+
+    public Dictionary<int, int> GetAllSkillLevels()
+    {
+        Dictionary<int, int> skillsDict = new Dictionary<int, int>();
+        foreach (KeyValuePair<int, int> kvp in m_skillLevels)
+        {
+            skillsDict.Add(kvp.Key, kvp.Value);
+        }
+
+        return skillsDict;
+    }
+
+    public List<int> GetAllWeaponIDs()
+    {
+        List<int> weaponIDs = new List<int>();
+        Inventory inventory = GameData.GetInstance().GetInventory();
+        for (int i = 0; i < inventory.GetWeaponsCount(); ++i)
+        {
+            weaponIDs.Add(inventory.GetWeaponID(i));
+        }
+
+        return weaponIDs;
+    }
+
+    public int GetEquippedWeaponID()
+    {
+        return GameData.GetInstance().GetInventory().GetEquippedWeapon().ID;
+    }
+
+    /// <summary>
+    /// Sets the level outright, whether or not the skill is already held.
+    /// </summary>
+    public void GiveSkill(int id, int level = 1)
+    {
+        if (!m_skillLevels.ContainsKey(id))
+        {
+            m_skillLevels.Add(id, level);
+        }
+        else
+        {
+            m_skillLevels[id] = level;
+        }
+    }
+
+    /// <summary>
+    /// The skill must already be held; otherwise the indexer throws KeyNotFoundException.
+    /// </summary>
+    public void UpgradeSkill(int id)
+    {
+        m_skillLevels[id] += 1;
+    }
+
+    /// <summary>
+    /// Each slot returns the highest listed skill held, checked from the highest ID down; a slot
+    /// with none, or a slot other than 0 to 2, returns null.
+    /// </summary>
+    public SkillDef GetEquippedSpell(int slot)
+    {
+        switch (slot)
+        {
+            case 0:
+                if (HasSkill(35))
+                {
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(35);
+                }
+                else if (HasSkill(32))
+                {
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(32);
+                }
+                else if (HasSkill(26))
+                {
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(26);
+                }
+                break;
+
+            case 1:
+                if (HasSkill(36))
+                {
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(36);
+                }
+                else if (HasSkill(33))
+                {
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(33);
+                }
+                else if (HasSkill(29))
+                {
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(29);
+                }
+                break;
+            case 2:
+                if (HasSkill(37))
+                {
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(37);
+                }
+                else if (HasSkill(34))
+                {
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(34);
+                }
+                else if (HasSkill(30))
+                {
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(30);
+                }
+                break;
+        }
+        return null;
+    }
+
+    public bool HasSkill(int id)
+    {
+        return m_skillLevels.ContainsKey(id);
+    }
+
+    public int GetSkillLevel(int id)
+    {
+        if (m_skillLevels.ContainsKey(id))
+        {
+            return m_skillLevels[id];
+        }
+
+        return 0;
+    }
+
+    public int Experience
+    {
+        get
+        {
+            return m_experience;
+        }
+        set
+        {
+            m_experience = value;
+        }
+    }
+    
+    public int GetCountSkills()
+    {
+	 	return m_skillLevels.Count;
+    }
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+/// <summary>
+/// This component has no members. It is used only as a marker.
+/// </summary>
+public class Scene_Global : MonoBehaviour 
+{
+}
