@@ -101,7 +101,7 @@ public class Popup_PremiumKey : Popup
 			gameDataPlayer.AddCurrency(ECurrencyType.HardCurrency, m_hardCurrencyPremium);
 			gameData.SaveGame();
 
-			GameSceneManager.GetInstance().ClosePopUp(DisplayPurchaseConfirmation);
+			GameSceneManager.GetInstance().ClosePopUp(() => DisplayPurchaseConfirmation());
 
 			if( OnPremiumKeyPurchasedEvent != null )
 			{

@@ -190,7 +190,7 @@ public class UIScreen_MainMenu : UIScreen
     private void DisplayCreateNewProfile()
     {
         // Cancelling the popup brings the buttons back, and confirming closes the menu to play.
-        Popup_Base.OnClickNegative = ShowButtons;
+        Popup_Base.OnClickNegative = () => ShowButtons();
         Popup_Base.OnClickPositive = PlayGame;
         GameSceneManager.GetInstance().ShowPopUp("Popup_CreateNewProfile");
     }
