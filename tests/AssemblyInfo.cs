@@ -1,0 +1,2 @@
+// The game's engine stand-in keeps one running scene per loaded copy; tests run one after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
