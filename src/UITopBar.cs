@@ -174,7 +174,7 @@ public class UITopBar : MonoBehaviour {
 			    } );
 		} else {
             //hard currency
-            LeanTween.value( m_softCurrencyLabel.gameObject, previousAmount, newAmount, duration )
+            LeanTween.value( m_hardCurrencyLabel.gameObject, previousAmount, newAmount, duration )
                 .setIgnoreTimeScale( true )
                 .setOnUpdate( (float val) => {
 				    int value = (int)val;
