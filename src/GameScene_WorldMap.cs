@@ -317,11 +317,11 @@ public class GameScene_WorldMap : GameScene
 
 			bool isMapInputEnabled = true;
 
-			// Enabling requests are refused before S1F2 is unlocked, before the forest1 dialog9
-			// sequence is completed, while the main menu is open, or while an intervention or
-			// tutorial is active. A refused enable never disables the input; it leaves the current
-			// state as it is.
-			if(!levelData.IsLevelUnlocked("S1F2"))
+			// Enabling requests are refused while no profile is loaded, before S1F2 is unlocked,
+			// before the forest1 dialog9 sequence is completed, while the main menu is open, or
+			// while an intervention or tutorial is active. A refused enable never disables the
+			// input; it leaves the current state as it is.
+			if(levelData == null || !levelData.IsLevelUnlocked("S1F2"))
 			{
 				isMapInputEnabled = false;
 			}
