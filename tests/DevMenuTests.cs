@@ -96,15 +96,13 @@ public class DevMenuTests
 			Assert.Contains("loading UIScreen_Loading", menuLoading);
 			Assert.DoesNotContain("UIScreen_Loading/Tip", menuLoading);
 
-			game.Run("wait 5");
-			object data = StoreAndAdsTests.Data(game);
-			Session.Call(data, "CreateNewProfile", "Ayla");
-			object tips = game.Call("TipsManager", "GetInstance");
-			Assert.Equal("EnterVillage Health Stars", TipsDrawn(tips));
-			Session.Call(game.Call("GameSceneManager", "GetInstance"), "GoToWorldScene");
-			string worldLoading = game.Run("look");
+			string worldLoading = game.Run("wait 5", "tap UIScreen_MainMenu.ShowProfiles", "wait 1", "tap Popup_Profiles.CreateNewProfile",
+				"wait 1", "type Ayla", "tap Popup_CreateNewProfile.CreateNewProfile", "tap Popup_CreateNewProfile.PressPositiveButton", "look");
 			Assert.Contains("loading UIScreen_Loading", worldLoading);
 			Assert.Matches("UIScreen_Loading/Tip: (Tap a village|Beat all three|The more health)", worldLoading);
+			object data = StoreAndAdsTests.Data(game);
+			object tips = game.Call("TipsManager", "GetInstance");
+			Assert.Equal("EnterVillage Health Stars", TipsDrawn(tips));
 
 			// A tip is hidden once its InvalidAt level is unlocked, and shown once its ValidAt level or a variant is.
 			object level = Session.Call(data, "GetLevelData");

@@ -6,14 +6,16 @@ using Xunit;
 /// </summary>
 public class StoreAndAdsTests
 {
-	/// <summary>A start with a profile made and Play pressed: the world map with its HUD.</summary>
+	/// <summary>A start, Play pressed (a first player makes the profile Ayla): the world map with its HUD.</summary>
 	internal static Session OnMap(string saves = null)
 	{
 		Session game = new Session(saves);
-		game.Run("wait 10");
-		object data = game.Call("GameData", "GetInstance");
-		if (Session.Call(data, "GetProfilesCount").Equals(0)) Session.Call(data, "CreateNewProfile", "Ayla");
-		game.Run("tap UIScreen_MainMenu.OnPressedPlay", "wait 3");
+		game.Run("wait 10", "tap UIScreen_MainMenu.OnPressedPlay", "wait 1");
+		if ((bool)Session.Call(Data(game), "IsFirstPlayer"))
+		{
+			game.Run("type Ayla", "tap Popup_CreateNewProfile.CreateNewProfile", "tap Popup_CreateNewProfile.PressPositiveButton");
+		}
+		game.Run("wait 3");
 		return game;
 	}
 
