@@ -25,7 +25,7 @@ public class DevMenuTests
 			Assert.Contains("UIScreen_DevMenu/TopBar/HardCurrency: 110", menu);
 			Assert.Contains("UIScreen_DevMenu/TopBar/Level: Level: 2", menu);
 
-			string map = game.Run("tap UIScreen_DevMenu.GoBackToWorldScreen", "look");
+			string map = game.Run("tap UIScreen_DevMenu.GoBackToWorldScreen", "wait 1", "look");
 			Assert.Contains("pop-ups: \n", map.Replace("\r", ""));
 			Assert.Contains("Scene_Forest/HUD/TopBar/SoftCurrency: 11000", map);
 			Assert.Contains("Scene_Forest/HUD/TopBar/HardCurrency: 110", map);

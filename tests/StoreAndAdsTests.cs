@@ -6,7 +6,7 @@ using Xunit;
 /// </summary>
 public class StoreAndAdsTests
 {
-	/// <summary>A start, Play pressed (a first player makes the profile Ayla): the world map with its HUD.</summary>
+	/// <summary>A start, Play pressed (a first player makes the profile Ayla), the opening dialog read: the world map.</summary>
 	internal static Session OnMap(string saves = null)
 	{
 		Session game = new Session(saves);
@@ -16,6 +16,7 @@ public class StoreAndAdsTests
 			game.Run("type Ayla", "tap Popup_CreateNewProfile.CreateNewProfile", "tap Popup_CreateNewProfile.PressPositiveButton");
 		}
 		game.Run("wait 3");
+		while (game.Run("look").Contains("pop-ups: Popup_Dialog")) game.Run("tap Popup_Dialog.OnClick", "wait 1");
 		return game;
 	}
 
