@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using Xunit;
 
 /// <summary>
@@ -55,11 +54,6 @@ public class ShopTests
 	private static object Inventory(Session game)
 	{
 		return Session.Call(game.Call("GameData", "GetInstance"), "GetInventory");
-	}
-
-	private static object Shop(Session game, string type)
-	{
-		return game.Call("UnityEngine.Object", "FindObjectOfType", game.Type(type));
 	}
 
 	[Fact]
@@ -140,12 +134,8 @@ public class ShopTests
 	{
 		using (Session game = WorldMap(Profile()))
 		{
-			game.Run("tap UINavBar.GoToShopSkills", "wait 1");
-			object shop = Shop(game, "UIScreen_ShopSkills");
-			IList sets = (IList)Session.Get(shop, "m_skillSets");
-			Session.Call(shop, "SelectTab", sets[2]);
-
-			string magic = game.Run("tap UIScreen_ShopSkills.SelectSkill UIShopSkill#0", "look");
+			string magic = game.Run("tap UINavBar.GoToShopSkills", "wait 1", "tap UIScreen_ShopSkills.SelectTab UIScreen_ShopSkills/Magic",
+				"tap UIScreen_ShopSkills.SelectSkill UIShopSkill#0", "look");
 			Assert.Contains("Magic/Skill26/Cost: 150", magic);
 			Assert.DoesNotContain("UIScreen_ShopSkills/Archery/", magic);
 			Assert.Contains("Info/Name: Explosion I", magic);

@@ -104,9 +104,14 @@ namespace UnityEngine
 			throw new ArgumentException("no method " + methodName + " with " + count + " arguments on " + type.Name);
 		}
 
-		/// <summary>A number, a word, or Type#N (the N-th active instance of a component type).</summary>
+		/// <summary>A number, a word, Type#N (the N-th active instance of a component type), or an object's path.</summary>
 		private static object Argument(string word, Type type)
 		{
+			if (type == typeof(GameObject) && word.IndexOf('/') > 0)
+			{
+				foreach (GameObject go in PlayerLoop.AllObjects()) if (PathOf(go.transform) == word) return go;
+				throw new ArgumentException("no object " + word);
+			}
 			int hash = word.IndexOf('#');
 			if (hash > 0)
 			{
