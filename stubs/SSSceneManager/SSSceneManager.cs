@@ -90,10 +90,23 @@ public class SSSceneManager : MonoBehaviour
 		Show(sceneName, data, onActive, onDeactive);
 	}
 
-	/// <summary>Closes the top pop-up, then runs its OnDeactive and the callback.</summary>
+	/// <summary>Closes the top pop-up, then runs its OnDeactive and the callback: at once when immediate, else on
+	/// the next frame, once the hide transition is over and the caller has finished its own closing.</summary>
 	public virtual void Close(bool immediate = false, NoParamCallback callback = null)
 	{
-		if (m_StackPopUp.Count > 0) Hide(m_StackPopUp.Pop());
+		SSController ctrl = null;
+		if (m_StackPopUp.Count > 0) ctrl = Hide(m_StackPopUp.Pop(), immediate);
+		if (immediate)
+		{
+			if (callback != null) callback();
+		}
+		else StartCoroutine(AfterClose(ctrl, ctrl != null ? ctrl.OnDeactive : null, callback));
+	}
+
+	private System.Collections.IEnumerator AfterClose(SSController ctrl, SSCallBackDelegate onDeactive, NoParamCallback callback)
+	{
+		yield return null;
+		if (onDeactive != null) onDeactive(ctrl);
 		if (callback != null) callback();
 	}
 
@@ -187,11 +200,12 @@ public class SSSceneManager : MonoBehaviour
 		if (onActive != null) onActive(ctrl);
 	}
 
-	private void Hide(string sceneName)
+	private SSController Hide(string sceneName, bool runOnDeactive = true)
 	{
 		SSController ctrl = Get(sceneName);
 		ctrl.OnHide();
 		ctrl.gameObject.SetActive(false);
-		if (ctrl.OnDeactive != null) ctrl.OnDeactive(ctrl);
+		if (runOnDeactive && ctrl.OnDeactive != null) ctrl.OnDeactive(ctrl);
+		return ctrl;
 	}
 }
