@@ -68,6 +68,7 @@ public class GameDataPlayer
 
     public void Load(GameDataSavePlayer saveData)
     {
+        m_playerName = saveData.PlayerName;
         m_level = saveData.Level;
         m_experience = saveData.Experience;
         m_softCurrency = saveData.SoftCurrency;
