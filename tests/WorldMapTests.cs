@@ -154,7 +154,7 @@ public class WorldMapTests
 			// with the camera at (40, 50, 0) the desert gate (90, 20) is at (1140, 560), the swamp gate (90, -20) at (1140, 160)
 			string soon = game.Run("click 1140 560", "wait 1", "look");
 			Assert.Contains("Popup_Simple/Title: COMING SOON!", soon);
-			Assert.DoesNotContain("Popup_Simple/Cancel", soon);
+			Assert.DoesNotContain("Label: Cancel", soon);
 
 			string ask = game.Run("tap Popup_Simple.PressPositiveButton", "wait 1", "click 1140 160", "wait 1", "look");
 			Assert.Contains("Popup_Simple/Title: GUARDIAN OF THRESHOLD", ask);
