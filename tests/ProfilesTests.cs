@@ -77,6 +77,8 @@ public class ProfilesTests
 			Session.Call(data, "CreateNewProfile", "Ayla");
 			Session.Call(Session.Call(data, "GetPlayerData"), "AddCurrency", first.Type("ECurrencyType").GetField("SoftCurrency").GetValue(null), 250);
 			Session.Call(Session.Call(data, "GetLevelData"), "UnlockLevel", "S1F2");
+			foreach (string dialog in new[] { "forest1_dialog1_seq", "forest1_dialog9_seq" })
+				Session.Call(first.Call("InterventionManager", "GetInstance"), "SetInterventionCompleted", dialog);
 			Session.Call(data, "SaveGame");
 		}
 		using (Session second = new Session(saves))
@@ -100,6 +102,7 @@ public class ProfilesTests
 		using (Session game = new Session(saves))
 		{
 			game.Run("wait 10");
+			Session.Call(game.Call("InterventionManager", "GetInstance"), "set_IsEnabled", false);
 			Session.Call(Data(game), "CreateNewProfile", "Ayla");
 			string list = Run(game, "tap UIScreen_MainMenu.ShowProfiles\nwait 1\nlook");
 			Assert.Contains("Profile(Clone)/Name: Ayla", list);

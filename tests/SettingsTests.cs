@@ -20,6 +20,7 @@ public class SettingsTests
 	{
 		game.Run("wait 10");
 		if (create) Session.Call(game.Call("GameData", "GetInstance"), "CreateNewProfile", "Ayla");
+		if (create) Session.Call(game.Call("InterventionManager", "GetInstance"), "SetInterventionCompleted", "forest1_dialog1_seq");
 		game.Run("tap UIScreen_MainMenu.OnPressedPlay", "wait 2");
 	}
 
