@@ -29,6 +29,15 @@ public class WorldMapTests
 		foreach (string id in tutorials) Session.Call(game.Call("TutorialManager", "GetInstance"), "SetTutorialCompleted", id);
 	}
 
+	/// <summary>Marks every story dialog and the shops' and spells' tutorials done, for tests of other things.</summary>
+	public static void SkipStory(Session game)
+	{
+		Done(game, new[] { "forest1_dialog1_seq", "forest1_dialog2_seq", "forest1_dialog5_seq", "forest1_dialog6_seq", "forest1_dialog7_seq",
+			"forest1_dialog9_seq", "forest2_dialog1_seq", "forest2_dialog3_seq", "forest4_dialog1_seq" },
+			new[] { "tutorial10_forest2_cast_first_spell", "tutorial13_forest4_refill_mana" });
+		Done(game, new string[0], s_pastShops);
+	}
+
 	private static readonly string[] s_pastShops = { "tutorial5_forest1_enter_skills", "tutorial8_forest1_buy_first_spell",
 		"tutorial9_forest1_exit_skills_shop", "tutorial11_forest3_enter_weapons_shop", "tutorial12_forest3_buy_first_bow" };
 
