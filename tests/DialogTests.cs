@@ -45,4 +45,49 @@ public class DialogTests
 			Assert.False((bool)Session.Call(Interventions(game), "IsInterventionUnlocked", "forest1_dialog1_seq"));
 		}
 	}
+
+	private static void Step(Session game, string name)
+	{
+		Session.Call(Session.Call(game.Call("UnityEngine.GameObject", "Find", name), "GetComponent", game.Type("BaseTutorial")), "FinishTutorial");
+	}
+
+	[Fact]
+	public void ShopTutorialGoesStepByStepAndIsRecorded()
+	{
+		string saves = WorldMapTests.SaveWith((game, levels) =>
+		{
+			Session.Call(levels, "SetLevelCompleted", "S1F1");
+			Session.Call(levels, "UnlockLevel", "S1F2");
+			Session.Call(Session.Call(game.Call("GameData", "GetInstance"), "GetPlayerData"), "AddCurrency", game.Type("ECurrencyType").GetField("SoftCurrency").GetValue(null), 500);
+			WorldMapTests.Done(game, new[] { "forest1_dialog1_seq", "forest1_dialog9_seq" }, new string[0]);
+		});
+		using (Session game = new Session(saves))
+		{
+			string map = game.Run("wait 10", "tap UIScreen_MainMenu.OnPressedPlay", "wait 2", "look");
+			Assert.Contains("Tutorial_UIScreen_World_PressButton_SkillsShop/Hint: Tap Skills", map);
+			string shop = game.Run("tap UITutorial.FinishTutorial", "wait 2", "tap Popup_Dialog.OnClick", "wait 1", "tap Popup_Dialog.OnClick", "wait 2", "look");
+			Assert.Contains("pop-ups: UIScreen_ShopSkills\n", shop);
+			Assert.Contains("Tutorial_UIScreen_ShopSkills_SelectSkill/Hint: Tap a spell", shop);
+			Assert.DoesNotContain("World_PressButton_SkillsShop/Hint", shop);
+
+			// the player taps a step's highlighted button: its FinishTutorial, then its m_onFinish
+			object tutorials = game.Call("TutorialManager", "GetInstance");
+			Step(game, "Tutorial_UIScreen_ShopSkills_BuySkill");
+			Assert.True((bool)Session.Call(tutorials, "IsTutorialActive", "Tutorial_UIScreen_ShopSkills_SelectSkill"));
+
+			game.Run("tap UIScreen_ShopSkills.SelectSkill UIShopSkill#0");
+			Step(game, "Tutorial_UIScreen_ShopSkills_SelectSkill");
+			game.Run("wait 1");
+			Assert.Contains("Tutorial_UIScreen_ShopSkills_BuySkill/Hint: Tap Buy", game.Run("look"));
+			Assert.False((bool)Session.Call(tutorials, "IsTutorialCompleted", "tutorial8_forest1_buy_first_spell"));
+
+			Step(game, "Tutorial_UIScreen_ShopSkills_BuySkill");
+			string bought = game.Run("wait 1", "look");
+			Assert.DoesNotContain("ShopSkills_BuySkill/Hint", bought);
+			Assert.True((bool)Session.Call(Session.Call(game.Call("GameData", "GetInstance"), "GetPlayerData"), "HasSkill", 0));
+			Assert.True((bool)Session.Call(tutorials, "IsTutorialCompleted", "tutorial8_forest1_buy_first_spell"));
+			object saved = Session.Call(Session.Call(game.Call("GameData", "GetInstance"), "GetTutorialsData"), "GetDataDictionary");
+			Assert.False((bool)((System.Collections.IDictionary)saved)["tutorial8_forest1_buy_first_spell"]);
+		}
+	}
 }

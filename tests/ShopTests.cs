@@ -23,6 +23,7 @@ public class ShopTests
 			Session.Call(player, "SetCheatLevel", 2);
 			Session.Call(player, "AddCurrency", Currency(game, "SoftCurrency"), 1000);
 			for (int i = 0; i < skills.Length; i += 2) Session.Call(player, "GiveSkill", skills[i], skills[i + 1]);
+			WorldMapTests.SkipStory(game);
 			Session.Call(data, "SaveGame");
 		}
 		return saves;
