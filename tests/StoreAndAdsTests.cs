@@ -56,21 +56,29 @@ public class StoreAndAdsTests
 	}
 
 	[Fact]
-	public void PurchaseMadeToSucceedByTheTestGrantsKeyBonusesAndSave()
+	public void InTheSwampAPurchaseMadeToSucceedByTheTestGrantsKeyBonusesAndSave()
 	{
-		string saves = Session.NewSaveFolder();
-		using (Session game = OnMap(saves))
+		string saves = WorldMapTests.SaveWith((game, levels) =>
 		{
+			Session.Call(levels, "UnlockLevel", "S2S1");
+			Session.Call(levels, "SetCurrentWorld", "Scene_Swamp");
+			WorldMapTests.SkipStory(game);
+		});
+		using (Session game = new Session(saves))
+		{
+			Assert.Contains("NavBar/Grid/PremiumKey/Label", game.Run("wait 10", "tap UIScreen_MainMenu.OnPressedPlay", "wait 3", "look"));
 			game.Type("AndroidInAppPurchaseManager").GetField("SucceedNextPurchase").SetValue(null, true);
 			string after = game.Run("tap UINavBar.GetPremiumKey", "tap Popup_PremiumKey.BuyPremiumKey", "wait 1", "look");
-			Assert.Contains("pop-ups: Popup_Simple", after);
+			Assert.Contains("pop-ups: Popup_Simple\n", after);
 			Assert.Contains("Popup_Simple/Title: PURCHASE SUCCESSFUL", after);
-			Assert.Contains("Scene_Forest/HUD/TopBar/SoftCurrency: 15000", after);
-			Assert.Contains("Scene_Forest/HUD/TopBar/HardCurrency: 700", after);
+			Assert.Contains("Scene_Swamp/HUD/TopBar/SoftCurrency: 15000", after);
+			Assert.Contains("Scene_Swamp/HUD/TopBar/HardCurrency: 700", after);
+			Assert.DoesNotContain("NavBar/Grid/PremiumKey/Label", after);
 			Assert.True((bool)Session.Call(Data(game), "HasPremiumKey"));
 		}
-		using (Session again = OnMap(saves))
+		using (Session again = new Session(saves))
 		{
+			Assert.DoesNotContain("NavBar/Grid/PremiumKey/Label", again.Run("wait 10", "tap UIScreen_MainMenu.OnPressedPlay", "wait 3", "look"));
 			Assert.True((bool)Session.Call(Data(again), "HasPremiumKey"));
 			Assert.Equal(15000, Currency(again, "SoftCurrency"));
 			Assert.Equal(700, Currency(again, "HardCurrency"));
