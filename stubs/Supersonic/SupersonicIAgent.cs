@@ -51,6 +51,8 @@ public class SupersonicIAgent
 		}
 		m_isInterstitialReady = false;
 		Supersonic.InterstitialsShown++;
+		// What the player sees of the full-screen ad.
+		UnityEngine.Debug.Log("Supersonic: interstitial ad shown");
 		SupersonicEvents.RaiseInterstitialShown();
 	}
 
