@@ -4,10 +4,14 @@ using UnityEngine;
 
 /// <summary>
 /// Spawns copies of prefabs and takes them back. Each prefab has a stack of free (despawned) copies; a spawn
-/// takes one from there or instantiates a new one, then places and activates it.
+/// takes one from there or instantiates a new one, then places and activates it. As the plug-in's pool object
+/// placed in a level, a PoolBoss component in a scene holds the copies, so they are hidden and destroyed with it.
 /// </summary>
-public static class PoolBoss
+public class PoolBoss : MonoBehaviour
 {
+	/// <summary>The pool object of the loaded level, if any; without one, copies are root objects.</summary>
+	private static PoolBoss s_pool;
+
 	// Keyed by reference: a destroyed object must not match another one.
 	private static Dictionary<Transform, Stack<Transform>> s_freeCopies =
 		new Dictionary<Transform, Stack<Transform>>(ReferenceEqualityComparer.Instance);
@@ -20,6 +24,11 @@ public static class PoolBoss
 		PlayerLoop.Resetting += Clear;
 	}
 
+	private void Awake()
+	{
+		s_pool = this;
+	}
+
 	/// <summary>Spawns a copy of <paramref name="transToSpawn"/> at <paramref name="position"/> with no rotation.</summary>
 	public static Transform SpawnInPool(Transform transToSpawn, Vector3 position)
 	{
@@ -28,7 +37,7 @@ public static class PoolBoss
 
 	/// <summary>
 	/// Spawns a copy of <paramref name="transToSpawn"/>: a despawned one if the pool has one, else a new one. The
-	/// copy is made a root object, placed, then activated (so its OnEnable sees the new place). Returns null for
+	/// copy is put in the pool object (or made a root object), placed, then activated (so its OnEnable sees the new place). Returns null for
 	/// a null prefab.
 	/// </summary>
 	public static Transform SpawnInPool(Transform transToSpawn, Vector3 position, Quaternion rotation)
@@ -45,6 +54,7 @@ public static class PoolBoss
 			rotation = Quaternion.identity;
 		}
 
+		Transform holder = s_pool != null ? s_pool.transform : null;
 		Transform copy = TakeFreeCopy(transToSpawn);
 		if (copy == null)
 		{
@@ -52,10 +62,10 @@ public static class PoolBoss
 			copy = made.transform;
 			s_prefabOfCopy[copy] = transToSpawn;
 		}
-		else if (copy.parent != null)
+		if (copy.parent != holder)
 		{
-			// A reused copy may have been parented by the game (an effect on an enemy); a spawn starts free.
-			copy.SetParent(null);
+			// A reused copy may have been parented by the game (an effect on an enemy); a spawn starts in the pool.
+			copy.SetParent(holder);
 		}
 
 		copy.position = position;
@@ -124,5 +134,6 @@ public static class PoolBoss
 		s_freeCopies.Clear();
 		s_prefabOfCopy.Clear();
 		s_despawned.Clear();
+		s_pool = null;
 	}
 }

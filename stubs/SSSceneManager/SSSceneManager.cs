@@ -71,7 +71,7 @@ public class SSSceneManager : MonoBehaviour
 		Show(sceneName, data, onActive, onDeactive);
 	}
 
-	/// <summary>Shows the current screen again with new data.</summary>
+	/// <summary>Shows the current screen again with new data, from a fresh load of its scene (a level restart).</summary>
 	public virtual void Reset(object data = null, SSCallBackDelegate onActive = null, SSCallBackDelegate onDeactive = null)
 	{
 		if (m_CurrentStackScreen.Count == 0) return;
@@ -79,6 +79,8 @@ public class SSSceneManager : MonoBehaviour
 		SSController ctrl = Get(current);
 		ctrl.OnHide();
 		ctrl.gameObject.SetActive(false);
+		DestroyImmediate(ctrl.gameObject);
+		m_scenes.Remove(current);
 		Show(current, data, onActive, onDeactive);
 	}
 
