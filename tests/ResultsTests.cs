@@ -138,6 +138,37 @@ public class ResultsTests
 	}
 
 	[Fact]
+	public void RewardedVideoAddsHalfTheBaseRewardAfterAWinAndAHealthBoostAfterADefeat()
+	{
+		using (Session game = Battle.NewPlayer())
+		{
+			Session.Call(Battle.Levels(game), "UnlockLevel", "S1F4A");
+			string offer = Won(game) + game.Run("tap Popup_LevelResults.SkipStats", "wait 1", "look");
+			Assert.Contains("Popup_LevelResults/Buttons/VideoAd/Label: GET MORE", offer);
+			string ask = game.Run("tap Popup_LevelResults.WatchRewardedVideo", "look");
+			Assert.Contains("Popup_Simple/Message: By watching video you will get 5 extra crystals.", ask);
+			string got = game.Run("tap Popup_Simple.PressPositiveButton", "look");
+			Assert.Contains("Popup_Simple/Message: You have received 5 extra crystals.", got);
+			Assert.DoesNotContain("VideoAd", got);
+			string shown = game.Run("tap Popup_Simple.PressPositiveButton", "wait 1", "look");
+			Assert.Contains("Popup_LevelResults/TopBar/HardCurrency: 25", shown);
+			game.Run("tap Popup_LevelResults.Continue", "wait 1");
+			object player = Session.Call(Battle.Data(game), "GetPlayerData");
+			Assert.Equal(25, Session.Call(player, "GetCurrency", System.Enum.Parse(game.Type("ECurrencyType"), "HardCurrency")));
+		}
+		using (Session game = Battle.NewPlayer())
+		{
+			Session.Call(Battle.Levels(game), "UnlockLevel", "S1F4A");
+			Battle.Enter(game, "S1F1");
+			game.Run("wait 70", "tap Popup_LevelResults.SkipStats", "tap Popup_LevelResults.WatchRewardedVideo");
+			Assert.Contains("Popup_Simple/Message: By watching video you will receive +8 health boost.", game.Run("look"));
+			string again = game.Run("tap Popup_Simple.PressPositiveButton", "tap Popup_Simple.PressPositiveButton", "wait 2",
+				"tap UIScreen_Loading.OnClickScreen", "wait 1", "look");
+			Assert.Contains("Scene_Gameplay/HUD/PlayerBar/Health/Label: 58/58", again);
+		}
+	}
+
+	[Fact]
 	public void PauseStopsTimeAndSpawningUntilResumedAndExitGoesBackToTheMap()
 	{
 		using (Session game = Battle.NewPlayer())
