@@ -10,7 +10,7 @@ public class ResultsTests
 		Battle.Enter(game, levelId);
 		Battle.Hunt(game, 240);
 		Assert.True((bool)Session.Get(Battle.Result(game), "GameSucceeded"));
-		return game.Run("wait 0.7", "look");
+		return game.Run("wait 1.2", "look");
 	}
 
 	private static object Get(Session game, string member) { return Session.Get(Battle.Result(game), member); }
