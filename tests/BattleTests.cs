@@ -9,12 +9,19 @@ using Xunit;
 /// </summary>
 public static class Battle
 {
-	/// <summary>A new player with a profile, on the world map.</summary>
+	/// <summary>A new player with a profile, on the world map, past its opening dialog.</summary>
 	public static Session NewPlayer(string saves = null)
 	{
 		Session game = new Session(saves);
-		game.Run("wait 10", "tap GameData.CreateNewProfile Ayla", "tap UIScreen_MainMenu.OnPressedPlay", "wait 2");
+		game.Run("wait 10", "tap GameData.CreateNewProfile Ayla", "tap UIScreen_MainMenu.OnPressedPlay", "wait 3");
+		Dialogs(game);
 		return game;
+	}
+
+	/// <summary>Taps through the dialog pop-up while one is open.</summary>
+	public static void Dialogs(Session game)
+	{
+		for (int i = 0; i < 10 && game.Run("look").Contains("pop-ups: Popup_Dialog"); i++) game.Run("tap Popup_Dialog.OnClick", "wait 1");
 	}
 
 	public static object Data(Session game) { return game.Call("GameData", "GetInstance"); }
@@ -27,12 +34,13 @@ public static class Battle
 
 	public static object Player(Session game) { return Session.Call(Game(game), "GetPlayer"); }
 
-	/// <summary>Enters a level as the level preview's Enter does, and taps the loading screen away.</summary>
+	/// <summary>Enters a level as the level preview's Enter does, taps the loading screen and the battle's dialog away.</summary>
 	public static void Enter(Session game, string levelId)
 	{
 		object level = Session.Call(Session.Call(Data(game), "GetAssetsData"), "GetLevelAsset", levelId);
 		Session.Call(game.Call("GameSceneManager", "GetInstance"), "GoToGameplayScene", level, true);
-		game.Run("wait 1", "tap UIScreen_Loading.OnClickScreen", "wait 1");
+		game.Run("wait 1", "tap UIScreen_Loading.OnClickScreen", "wait 2");
+		Dialogs(game);
 	}
 
 	/// <summary>The living enemies' AIEnemy components.</summary>
@@ -111,10 +119,12 @@ public class BattleTests
 			// 16 units with all three tiers: 60-30-10, the rounding goes to the easy tier.
 			Assert.Equal(new[] { 11, 4, 1 }, (int[])Session.Get(spawner, "m_numberUnitsToSpawn"));
 			game.Run("wait 0.5");
-			object first = Battle.Enemies(game)[0];
-			Assert.Matches("^Enemy(Walker|Ranged)\\(Clone\\)$", Session.Get(first, "name").ToString());
-			string at = Session.Get(Session.Get(first, "transform"), "position").ToString();
-			Assert.Matches(@"^\(5[0-9]\.\d, 0\.0, (-?[12]0|0)\.0\)$", at);
+			// The newest enemy came out at most two spawn times (3 s at speed 3) ago, at a spawn point's lane.
+			List<object> enemies = Battle.Enemies(game);
+			object last = enemies[enemies.Count - 1];
+			Assert.Matches("^Enemy(Walker|Ranged)\\(Clone\\)$", Session.Get(last, "name").ToString());
+			string at = Session.Get(Session.Get(last, "transform"), "position").ToString();
+			Assert.Matches(@"^\((4[0-9]|5[0-8])\.\d, 0\.0, (-?[12]0|0)\.0\)$", at);
 			Assert.DoesNotContain(Battle.Enemies(game), e => (bool)Session.Call(e, "IsBoss"));
 
 			game.Run("wait 19.5");
