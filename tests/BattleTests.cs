@@ -9,11 +9,12 @@ using Xunit;
 /// </summary>
 public static class Battle
 {
-	/// <summary>A new player with a profile, on the world map, past its opening dialog.</summary>
+	/// <summary>A new player with a profile made in the pop-up, past the opening dialog, on the world map.</summary>
 	public static Session NewPlayer(string saves = null)
 	{
 		Session game = new Session(saves);
-		game.Run("wait 10", "tap GameData.CreateNewProfile Ayla", "tap UIScreen_MainMenu.OnPressedPlay", "wait 3");
+		game.Run("wait 10", "tap UIScreen_MainMenu.OnPressedPlay", "wait 1", "type Ayla",
+			"tap Popup_CreateNewProfile.CreateNewProfile", "tap Popup_CreateNewProfile.PressPositiveButton", "wait 3");
 		Dialogs(game);
 		return game;
 	}
@@ -34,13 +35,12 @@ public static class Battle
 
 	public static object Player(Session game) { return Session.Call(Game(game), "GetPlayer"); }
 
-	/// <summary>Enters a level as the level preview's Enter does, taps the loading screen and the battle's dialog away.</summary>
-	public static void Enter(Session game, string levelId)
+	/// <summary>Taps the first village on the map, enters it from the preview, taps the loading screen and the dialogs away.</summary>
+	public static void EnterFirstVillage(Session game, bool dialogs = true)
 	{
-		object level = Session.Call(Session.Call(Data(game), "GetAssetsData"), "GetLevelAsset", levelId);
-		Session.Call(game.Call("GameSceneManager", "GetInstance"), "GoToGameplayScene", level, true);
-		game.Run("wait 1", "tap UIScreen_Loading.OnClickScreen", "wait 2");
-		Dialogs(game);
+		// S1F1 is at world (-50, -25) of the forest, under screen (140, 110).
+		game.Run("click 140 110", "wait 1", "tap Popup_LevelPreview.EnterLevel", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 2");
+		if (dialogs) Dialogs(game);
 	}
 
 	/// <summary>The living enemies' AIEnemy components.</summary>
@@ -90,7 +90,7 @@ public class BattleTests
 	{
 		using (Session game = Battle.NewPlayer())
 		{
-			Battle.Enter(game, "S1F1");
+			Battle.EnterFirstVillage(game);
 			string start = game.Run("wait 5", "look");
 			Assert.Contains("screens: Scene_Gameplay", start);
 			Assert.Contains("Scene_Gameplay/HUD/PlayerBar/Health/Label: 50/50", start);
@@ -114,7 +114,7 @@ public class BattleTests
 		{
 			Session.Call(Battle.Levels(game), "SetNextWave", "S1F1");
 			Session.Call(Battle.Levels(game), "SetNextWave", "S1F1");
-			Battle.Enter(game, "S1F1");
+			Battle.EnterFirstVillage(game);
 			object spawner = Session.Get(Battle.Game(game), "m_spawner");
 			// 16 units with all three tiers: 60-30-10, the rounding goes to the easy tier.
 			Assert.Equal(new[] { 11, 4, 1 }, (int[])Session.Get(spawner, "m_numberUnitsToSpawn"));
@@ -133,7 +133,7 @@ public class BattleTests
 		using (Session game = Battle.NewPlayer())
 		{
 			Session.Call(Battle.Levels(game), "SetLevelCompleted", "S1F1");
-			Battle.Enter(game, "S1F1");
+			Battle.EnterFirstVillage(game);
 			game.Run("wait 21");
 			Assert.DoesNotContain(Battle.Enemies(game), e => (bool)Session.Call(e, "IsBoss"));
 		}
@@ -144,7 +144,7 @@ public class BattleTests
 	{
 		using (Session game = Battle.NewPlayer())
 		{
-			Battle.Enter(game, "S1F1");
+			Battle.EnterFirstVillage(game);
 			game.Run("wait 0.5");
 			object enemy = Battle.Enemies(game)[0];
 			float health = (float)Session.Get(enemy, "Health");
@@ -174,7 +174,7 @@ public class BattleTests
 	{
 		using (Session game = Battle.NewPlayer())
 		{
-			Battle.Enter(game, "S1F1");
+			Battle.EnterFirstVillage(game);
 			object player = Battle.Player(game);
 			float t = 0;
 			while ((float)Session.Get(player, "CurrentHealth") == 50 && t < 60) { game.Run("wait 0.1"); t += 0.1f; }
@@ -200,7 +200,7 @@ public class BattleTests
 	{
 		using (Session game = Battle.NewPlayer())
 		{
-			Battle.Enter(game, "S1F1");
+			Battle.EnterFirstVillage(game);
 			string end = game.Run("wait 70", "look");
 			Assert.Equal(0f, Session.Get(Battle.Player(game), "CurrentHealth"));
 			Assert.Contains("Popup_LevelResults/Title: LOST", end);
@@ -210,14 +210,18 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void ClicksWhileAPopUpIsOpenShootNothing()
+	public void ClicksOnAPopUpOrBeforeTheShootingDialogEndsShootNothing()
 	{
 		using (Session game = Battle.NewPlayer())
 		{
-			Battle.Enter(game, "S1F1");
-			game.Run("wait 2", "tap GameScene_Gameplay.PauseGame");
+			Battle.EnterFirstVillage(game, false);
+			Assert.Contains("pop-ups: Popup_Dialog", game.Run("wait 1", "look"));
 			object enemy = Battle.Enemies(game)[0];
 			game.Run("click " + Battle.ScreenPoint(game, enemy), "wait 1");
+			Assert.Equal(0, Battle.Count(game, "Projectile"));
+
+			Battle.Dialogs(game);
+			game.Run("tap GameScene_Gameplay.PauseGame", "click " + Battle.ScreenPoint(game, enemy), "wait 1");
 			Assert.Equal(0, Battle.Count(game, "Projectile"));
 			Assert.Equal(Session.Get(enemy, "Health"), Session.Get(enemy, "CurrentHealth"));
 			game.Run("tap Popup_PauseMenu.ResumeGame", "click " + Battle.ScreenPoint(game, enemy), "wait 0.1");

@@ -5,9 +5,9 @@ using Xunit;
 /// </summary>
 public class ResultsTests
 {
-	private static string Won(Session game, string levelId = "S1F1")
+	private static string Won(Session game)
 	{
-		Battle.Enter(game, levelId);
+		Battle.EnterFirstVillage(game);
 		Battle.Hunt(game, 240);
 		Assert.True((bool)Session.Get(Battle.Result(game), "GameSucceeded"));
 		return game.Run("wait 1.2", "look");
@@ -39,8 +39,10 @@ public class ResultsTests
 			Assert.Contains("Popup_LevelResults/Multiplier/Value: 1x", totals);
 			Assert.Contains("Popup_LevelResults/Total/Value: 20", totals);
 			Assert.Contains("Popup_LevelResults/Buttons/Restart/Label: NEXT WAVE", totals);
+			Assert.Contains("Popup_LevelResults/Tutorial_Popup_LevelResults_Continue/Hint: Tap CONTINUE", totals);
 
-			string map = game.Run("tap Popup_LevelResults.Continue", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1", "look");
+			// The first win's tutorial points at Continue: tapping it there continues.
+			string map = game.Run("tap UITutorial.FinishTutorial", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1", "look");
 			Assert.Contains("screens: Scene_Forest", map);
 			Assert.Contains("Scene_Forest/HUD/TopBar/SoftCurrency: 316", map);
 			Assert.Contains("Scene_Forest/HUD/TopBar/HardCurrency: 20", map);
@@ -60,7 +62,7 @@ public class ResultsTests
 	{
 		using (Session game = Battle.NewPlayer())
 		{
-			Battle.Enter(game, "S1F1");
+			Battle.EnterFirstVillage(game);
 			game.Run("wait 32");
 			Battle.Hunt(game, 200);
 			float health = (float)Session.Get(Battle.Player(game), "CurrentHealth");
@@ -89,13 +91,15 @@ public class ResultsTests
 		using (Session game = Battle.NewPlayer(saves))
 		{
 			Won(game);
-			game.Run("tap Popup_LevelResults.SkipStats", "tap Popup_LevelResults.RestartGame", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1");
+			game.Run("tap Popup_LevelResults.SkipStats", "tap UITutorial.FinishTutorial", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1");
+			Battle.EnterFirstVillage(game);
 			Assert.Equal(2, Wave(game));
 			Battle.Hunt(game, 240);
 			string second = game.Run("wait 0.7", "tap Popup_LevelResults.SkipStats", "look");
 			Assert.Contains("Popup_LevelResults/Level/Value: Level: 2", second);
 			Assert.Equal(15, Get(game, "BaseReward"));
-			game.Run("tap Popup_LevelResults.RestartGame", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1");
+			// The second win's tutorial points at NEXT WAVE.
+			game.Run("tap Tutorial.FinishTutorial", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1");
 			Assert.Equal(3, Wave(game));
 			Battle.Hunt(game, 300);
 			Assert.True((bool)Get(game, "GameSucceeded"));
@@ -119,7 +123,7 @@ public class ResultsTests
 	{
 		using (Session game = Battle.NewPlayer())
 		{
-			Battle.Enter(game, "S1F1");
+			Battle.EnterFirstVillage(game);
 			string lost = game.Run("wait 70", "tap Popup_LevelResults.SkipStats", "look");
 			Assert.Contains("Popup_LevelResults/Title: LOST", lost);
 			Assert.Contains("Popup_LevelResults/Buttons/Restart/Label: RESTART", lost);
@@ -127,7 +131,8 @@ public class ResultsTests
 			Assert.Equal(0, Get(game, "HealthReward"));
 			Assert.Equal(5, Get(game, "RewardTotal"));
 
-			string again = game.Run("tap Popup_LevelResults.RestartGame", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1", "look");
+			Assert.Contains("Popup_LevelResults/Tutorial_Popup_LevelResults_Restart/Hint: Tap to play again", lost);
+			string again = game.Run("tap Tutorial.FinishTutorial", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1", "look");
 			Assert.Contains("Scene_Gameplay/HUD/PlayerBar/Health/Label: 50/50", again);
 			Assert.Contains("Scene_Gameplay/HUD/TopBar/HardCurrency: 5", again);
 			Assert.DoesNotContain("Popup_LevelResults", again);
@@ -152,14 +157,14 @@ public class ResultsTests
 			Assert.DoesNotContain("VideoAd", got);
 			string shown = game.Run("tap Popup_Simple.PressPositiveButton", "wait 1", "look");
 			Assert.Contains("Popup_LevelResults/TopBar/HardCurrency: 25", shown);
-			game.Run("tap Popup_LevelResults.Continue", "wait 1");
+			game.Run("tap UITutorial.FinishTutorial", "wait 1");
 			object player = Session.Call(Battle.Data(game), "GetPlayerData");
 			Assert.Equal(25, Session.Call(player, "GetCurrency", System.Enum.Parse(game.Type("ECurrencyType"), "HardCurrency")));
 		}
 		using (Session game = Battle.NewPlayer())
 		{
 			Session.Call(Battle.Levels(game), "UnlockLevel", "S1F4A");
-			Battle.Enter(game, "S1F1");
+			Battle.EnterFirstVillage(game);
 			game.Run("wait 70", "tap Popup_LevelResults.SkipStats", "tap Popup_LevelResults.WatchRewardedVideo");
 			Assert.Contains("Popup_Simple/Message: By watching video you will receive +8 health boost.", game.Run("look"));
 			string again = game.Run("tap Popup_Simple.PressPositiveButton", "tap Popup_Simple.PressPositiveButton", "wait 2",
@@ -173,7 +178,7 @@ public class ResultsTests
 	{
 		using (Session game = Battle.NewPlayer())
 		{
-			Battle.Enter(game, "S1F1");
+			Battle.EnterFirstVillage(game);
 			game.Run("wait 4", "tap GameScene_Gameplay.PauseGame");
 			Assert.Contains("pop-ups: Popup_PauseMenu", game.Run("look"));
 			object spawner = Session.Get(Battle.Game(game), "m_spawner");
