@@ -460,8 +460,8 @@ public class Popup_LevelResults : Popup
 		{
 			int exp = (int)val;
 
-			// Check if player reached next level
-			if( exp >= nextLevelExp )
+			// Check if player reached next level (once: exp is not reduced before this test, and the award gives one level)
+			if( !nextLevel && exp >= nextLevelExp )
 			{
 				m_levelResult.CurrentPlayerLevel++;
 				m_levelLabel.text = "Level: " + m_levelResult.CurrentPlayerLevel.ToString();

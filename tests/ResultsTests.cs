@@ -95,7 +95,7 @@ public class ResultsTests
 			Battle.EnterFirstVillage(game);
 			Assert.Equal(2, Wave(game));
 			Battle.Hunt(game, 240);
-			string second = game.Run("wait 0.7", "tap Popup_LevelResults.SkipStats", "look");
+			string second = game.Run("wait 9", "look");
 			Assert.Contains("Popup_LevelResults/Level/Value: Level: 2", second);
 			Assert.Equal(15, Get(game, "BaseReward"));
 			// The second win's tutorial points at NEXT WAVE.
