@@ -37,8 +37,8 @@ public class PoolBoss : MonoBehaviour
 
 	/// <summary>
 	/// Spawns a copy of <paramref name="transToSpawn"/>: a despawned one if the pool has one, else a new one. The
-	/// copy is put in the pool object (or made a root object), placed, then activated (so its OnEnable sees the new place). Returns null for
-	/// a null prefab.
+	/// copy is put in the pool object (or made a root object), placed, then activated (so its OnEnable sees the
+	/// new place). Returns null for a null prefab.
 	/// </summary>
 	public static Transform SpawnInPool(Transform transToSpawn, Vector3 position, Quaternion rotation)
 	{
