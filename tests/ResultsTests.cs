@@ -124,7 +124,7 @@ public class ResultsTests
 		using (Session game = Battle.NewPlayer())
 		{
 			Battle.EnterFirstVillage(game);
-			string lost = game.Run("wait 70", "tap Popup_LevelResults.SkipStats", "look");
+			string lost = game.Run("wait 80", "look");
 			Assert.Contains("Popup_LevelResults/Title: LOST", lost);
 			Assert.Contains("Popup_LevelResults/Buttons/Restart/Label: RESTART", lost);
 			Assert.Equal(5, Get(game, "BaseReward"));
@@ -165,7 +165,7 @@ public class ResultsTests
 		{
 			Session.Call(Battle.Levels(game), "UnlockLevel", "S1F4A");
 			Battle.EnterFirstVillage(game);
-			game.Run("wait 70", "tap Popup_LevelResults.SkipStats", "tap Popup_LevelResults.WatchRewardedVideo");
+			game.Run("wait 80", "tap Popup_LevelResults.WatchRewardedVideo");
 			Assert.Contains("Popup_Simple/Message: By watching video you will receive +8 health boost.", game.Run("look"));
 			string again = game.Run("tap Popup_Simple.PressPositiveButton", "tap Popup_Simple.PressPositiveButton", "wait 2",
 				"tap UIScreen_Loading.OnClickScreen", "wait 1", "look");
