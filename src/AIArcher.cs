@@ -34,7 +34,6 @@ public class AIArcher : MonoBehaviour
 		
 		m_damageMin = weaponDef.MinimumDamage;
 		m_damageMax = weaponDef.MaximumDamage;
-		m_extraDamage = 0.0f;
 
 		animation["Shooting"].speed = m_attackSpeed;
 		weaponObj.animation["Bow_Shooting"].speed = m_attackSpeed;

@@ -56,7 +56,8 @@ public class PoolBoss : MonoBehaviour
 
 		Transform holder = s_pool != null ? s_pool.transform : null;
 		Transform copy = TakeFreeCopy(transToSpawn);
-		if (copy == null)
+		bool isNew = copy == null;
+		if (isNew)
 		{
 			GameObject made = (GameObject)Object.Instantiate(transToSpawn.gameObject, position, rotation);
 			copy = made.transform;
@@ -68,8 +69,12 @@ public class PoolBoss : MonoBehaviour
 			copy.SetParent(holder);
 		}
 
-		copy.position = position;
-		copy.rotation = rotation;
+		if (!isNew || !copy.gameObject.activeSelf)
+		{
+			// A new active copy was placed by Instantiate before its OnEnable; placing it again would undo what that did.
+			copy.position = position;
+			copy.rotation = rotation;
+		}
 		copy.gameObject.SetActive(true);
 		return copy;
 	}

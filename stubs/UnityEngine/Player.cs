@@ -119,7 +119,7 @@ namespace UnityEngine
 			return Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
 		}
 
-		/// <summary>A press and release at a screen point: OnMouseDown and OnMouseUp on the collider under it.</summary>
+		/// <summary>A press and release at a screen point: OnMouseDown and OnMouseUp on the collider under it; the release is a touch up for the gesture plug-in.</summary>
 		private static void Click(Vector3 point)
 		{
 			GameObject hit = null;
@@ -130,7 +130,14 @@ namespace UnityEngine
 			PlayerLoop.InputPhase = () => { if (hit != null) hit.SendMessage("OnMouseDown"); };
 			PlayerLoop.RunFrame();
 			Input.Release();
-			PlayerLoop.InputPhase = () => { if (hit != null && hit.activeInHierarchy) hit.SendMessage("OnMouseUp"); };
+			Touch up = new Touch();
+			up.position = point;
+			up.phase = TouchPhase.Ended;
+			PlayerLoop.InputPhase = () =>
+			{
+				if (hit != null && hit.activeInHierarchy) hit.SendMessage("OnMouseUp");
+				IT_Gesture.RaiseTouchUp(up);
+			};
 			PlayerLoop.RunFrame();
 		}
 
