@@ -60,6 +60,18 @@ public class SpellsTests
 
 	private static bool Shooting(Session game) { return (bool)Session.Get(Find(game, "PlayerShooting"), "m_isShootingEnabled"); }
 
+	private static string State(object enemy) { return Session.Call(Session.Get(enemy, "CurrentState"), "GetState").ToString(); }
+
+	private static bool Active(Session game, string path) { return game.Call("UnityEngine.GameObject", "Find", path) != null; }
+
+	/// <summary>Puts an effect on an enemy as an arrow that hits it does.</summary>
+	private static void Affect(Session game, string effect, object enemy)
+	{
+		object t = Session.Get(game.Call("UnityEngine.Resources", "Load", "Effects/" + effect), "transform");
+		object copy = game.Call("PoolBoss", "SpawnInPool", t, Session.Get(Session.Get(enemy, "transform"), "position"));
+		game.Type("Effect").GetProperty("Enemy").SetValue(Session.Call(copy, "GetComponent", game.Type("Effect")), enemy);
+	}
+
 	[Fact]
 	public void PlayerCastsASpellByDraggingItsMarkerOntoEnemies()
 	{
@@ -106,8 +118,6 @@ public class SpellsTests
 			Assert.True(Shooting(game));
 		}
 	}
-
-	private static string State(object enemy) { return Session.Call(Session.Get(enemy, "CurrentState"), "GetState").ToString(); }
 
 	[Fact]
 	public void LightningStunsWhereItStrikesAndTheTornadoWebsEveryEnemyOnItsPath()
@@ -191,8 +201,6 @@ public class SpellsTests
 		}
 	}
 
-	private static bool Active(Session game, string path) { return game.Call("UnityEngine.GameObject", "Find", path) != null; }
-
 	[Fact]
 	public void EnemiesCrossingTheMoatAreSlowedAndTheLavaDykeAlsoBurnsThem()
 	{
@@ -238,14 +246,6 @@ public class SpellsTests
 		{
 			Assert.True(Active(game, "Scene_Gameplay/Castle/Archer1"));
 		}
-	}
-
-	/// <summary>Puts an effect on an enemy as an arrow that hits it does.</summary>
-	private static void Affect(Session game, string effect, object enemy)
-	{
-		object t = Session.Get(game.Call("UnityEngine.Resources", "Load", "Effects/" + effect), "transform");
-		object copy = game.Call("PoolBoss", "SpawnInPool", t, Session.Get(Session.Get(enemy, "transform"), "position"));
-		game.Type("Effect").GetProperty("Enemy").SetValue(Session.Call(copy, "GetComponent", game.Type("Effect")), enemy);
 	}
 
 	[Fact]
