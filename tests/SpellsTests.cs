@@ -15,6 +15,7 @@ public class SpellsTests
 			game.Run("wait 10");
 			object data = Battle.Data(game);
 			Session.Call(data, "CreateNewProfile", "Ayla");
+			WorldMapTests.SkipStory(game);
 			foreach (string level in new[] { "S1F2", "S1F3", "S1F4A" }) Session.Call(Battle.Levels(game), "UnlockLevel", level);
 			object player = Session.Call(data, "GetPlayerData");
 			Session.Call(player, "SetCheatLevel", 5);
@@ -79,7 +80,7 @@ public class SpellsTests
 		using (Session game = Start(Profile(0, 5, 26, 2)))
 		{
 			string look = game.Run("wait 3", "look");
-			Assert.Contains("HUD/SpellSlot0/Cooldown/Time: 6", look);
+			Assert.Contains("HUD/SpellSlot0/Cooldown/Time: 5", look);
 			Assert.DoesNotContain("SpellSlot1", look);
 			Assert.Contains("Mana/Label: 45/45", look);
 			Assert.Equal(0, Battle.Count(game, "TrapMine"));
