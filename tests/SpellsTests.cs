@@ -29,12 +29,12 @@ public class SpellsTests
 		return saves;
 	}
 
-	/// <summary>Starts the game on that save and enters S1F4A.</summary>
+	/// <summary>Starts the game on that save and enters S1F4A from the map, under screen (740, 110).</summary>
 	private static Session Start(string saves)
 	{
 		Session game = new Session(saves);
-		game.Run("wait 10", "tap UIScreen_MainMenu.OnPressedPlay", "wait 3");
-		Battle.Enter(game, "S1F4A");
+		game.Run("wait 10", "tap UIScreen_MainMenu.OnPressedPlay", "wait 3", "click 740 110", "wait 1", "tap Popup_LevelPreview.EnterLevel",
+			"wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 2");
 		return game;
 	}
 
@@ -157,7 +157,7 @@ public class SpellsTests
 	{
 		using (Session fresh = Battle.NewPlayer())
 		{
-			Battle.Enter(fresh, "S1F1");
+			Battle.EnterFirstVillage(fresh);
 			Assert.DoesNotContain("ManaRefill", fresh.Run("look"));
 		}
 		// At level 5, a refill of 25 mana costs 25 / 25 * 3 + 5 / 2 = 5 crystals.
