@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Xunit;
 
 /// <summary>
@@ -147,6 +148,40 @@ public class StoreAndAdsTests
 			Session.Call(data, "SetHasPremiumKey", false);
 			Assert.True((bool)Session.Call(data, "IsShowInterstitials"));
 			Assert.True(loadAndCheck());
+		}
+	}
+
+	[Fact]
+	public void AfterASwampBattleContinueShowsTheInterstitialOnceAndAfterAForestBattleNone()
+	{
+		string saves = WorldMapTests.SaveWith((game, levels) =>
+		{
+			foreach (string id in new[] { "S1F1", "S1F7A" }) Session.Call(levels, "SetLevelCompleted", id);
+			Session.Call(levels, "UnlockLevel", "S2S1");
+			Session.Call(levels, "SetCurrentWorld", "Scene_Swamp");
+			WorldMapTests.SkipStory(game);
+		});
+		using (Session game = new Session(saves))
+		{
+			game.Run("wait 10", "tap UIScreen_MainMenu.OnPressedPlay", "wait 3");
+			Battle.EnterFirstVillage(game);
+			Battle.Hunt(game, 240);
+			PropertyInfo shown = game.Type("Supersonic").GetProperty("InterstitialsShown");
+			string results = game.Run("wait 0.7", "tap Popup_LevelResults.SkipStats", "tap Popup_LevelResults.Continue", "wait 1", "look");
+			Assert.Equal(1, shown.GetValue(null));
+			Assert.Contains("pop-ups: Popup_LevelResults\n", results);
+			string map = game.Run("tap Popup_LevelResults.Continue", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1", "look");
+			Assert.Contains("screens: Scene_Swamp", map);
+			Assert.Equal(1, shown.GetValue(null));
+		}
+		using (Session game = Battle.NewPlayer())
+		{
+			WorldMapTests.SkipStory(game);
+			Battle.EnterFirstVillage(game);
+			Battle.Hunt(game, 240);
+			game.Run("wait 0.7", "tap Popup_LevelResults.SkipStats", "tap Popup_LevelResults.Continue", "wait 2");
+			Assert.Equal(0, game.Type("Supersonic").GetProperty("InterstitialsShown").GetValue(null));
+			Assert.Contains("loading UIScreen_Loading", game.Run("look"));
 		}
 	}
 }
