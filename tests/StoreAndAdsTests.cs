@@ -17,7 +17,7 @@ public class StoreAndAdsTests
 			game.Run("type Ayla", "tap Popup_CreateNewProfile.CreateNewProfile", "tap Popup_CreateNewProfile.PressPositiveButton");
 		}
 		game.Run("wait 3");
-		while (game.Run("look").Contains("pop-ups: Popup_Dialog")) game.Run("tap Popup_Dialog.OnClick", "wait 1");
+		Battle.Dialogs(game);
 		return game;
 	}
 
