@@ -97,7 +97,7 @@ public class SpellsTests
 			float x = X(boss);
 			look = game.Run("drag 640 360 " + Battle.ScreenPoint(game, boss), "wait 1", "look");
 			Assert.Equal(48f, F(Find(game, "SpellAD"), "Damage"));
-			Assert.Equal(150 - 48f, F(boss, "CurrentHealth"));
+			Assert.Equal(100 - 48f, F(boss, "CurrentHealth"));
 			Assert.True(X(boss) > x);
 			Assert.Contains("Mana/Label: 25/45", look);
 			Assert.Contains("HUD/SpellSlot0/Cooldown/Time: 8", look);
@@ -130,7 +130,7 @@ public class SpellsTests
 			object struck = Spawn(game, "EnemyBoss", 20, -20);
 			object near = Spawn(game, "EnemyBoss", 10, 10), far = Spawn(game, "EnemyBoss", 30, 10);
 			game.Run("tap GameScene_Gameplay.OnSpellSlotTouched UISpellSlot#0", "drag 640 360 " + Battle.ScreenPoint(game, struck), "wait 1");
-			Assert.Equal(110f, F(struck, "CurrentHealth"));
+			Assert.Equal(60f, F(struck, "CurrentHealth"));
 			Assert.Equal("Stuned", State(struck));
 			float x = X(struck);
 			game.Run("wait 0.8");
@@ -141,10 +141,10 @@ public class SpellsTests
 
 			game.Run("tap GameScene_Gameplay.OnSpellSlotTouched UISpellSlot#1", "drag 640 360 600 460", "wait 1");
 			Assert.Equal(1, Battle.Count(game, "SpellMovable"));
-			Assert.Equal(130f, F(near, "CurrentHealth"));
+			Assert.Equal(80f, F(near, "CurrentHealth"));
 			Assert.Equal("Stuned", State(near));
 			game.Run("wait 3");
-			Assert.Equal(130f, F(far, "CurrentHealth"));
+			Assert.Equal(80f, F(far, "CurrentHealth"));
 			Assert.Equal("Stuned", State(far));
 			Assert.Equal("Moving", State(near));
 			game.Run("wait 5");
@@ -194,7 +194,7 @@ public class SpellsTests
 			object at = Session.Get(Session.Get(mine, "transform"), "position");
 			object boss = Spawn(game, "EnemyBoss", (float)Session.Get(at, "x") + 4, (float)Session.Get(at, "z"));
 			game.Run("wait 1");
-			Assert.Equal(130f, F(boss, "CurrentHealth"));
+			Assert.Equal(80f, F(boss, "CurrentHealth"));
 			Assert.False((bool)Session.Get(Session.Get(mine, "m_model"), "activeSelf"));
 			game.Run("wait 1.5");
 			Assert.False((bool)Session.Get(Session.Get(mine, "gameObject"), "activeSelf"));
@@ -240,8 +240,8 @@ public class SpellsTests
 			Assert.True(Active(game, "Scene_Gameplay/Castle/Archer0"));
 			Assert.False(Active(game, "Scene_Gameplay/Castle/Archer1"));
 			object boss = Spawn(game, "EnemyBoss", -20, 10);
-			for (int i = 0; i < 50 && F(boss, "CurrentHealth") == 150; i++) game.Run("wait 0.1");
-			Assert.InRange(150 - F(boss, "CurrentHealth"), 15, 20);
+			for (int i = 0; i < 50 && F(boss, "CurrentHealth") == 100; i++) game.Run("wait 0.1");
+			Assert.InRange(100 - F(boss, "CurrentHealth"), 15, 20);
 		}
 		using (Session game = Start(Profile(0, 0, 38, 1, 39, 1)))
 		{
@@ -279,9 +279,9 @@ public class SpellsTests
 			game.Run("wait 2.5");
 			Assert.Equal("Stuned", State(frozen));
 			Assert.Equal(x, X(frozen));
-			Assert.Equal(150f, F(frozen, "CurrentHealth"));
+			Assert.Equal(100f, F(frozen, "CurrentHealth"));
 			game.Run("wait 0.5");
-			Assert.Equal(145f, F(frozen, "CurrentHealth"));
+			Assert.Equal(95f, F(frozen, "CurrentHealth"));
 			Assert.Equal("Moving", State(frozen));
 
 			Affect(game, "EffectInstantDeath", frozen);
@@ -300,10 +300,10 @@ public class SpellsTests
 			object healer = Spawn(game, "EnemyHealer", 0, 10), boss = Spawn(game, "EnemyBoss", 2, 16);
 			int toKill = (int)Session.Call(Battle.Game(game), "GetNumberEnemiesToKill");
 			game.Run("click " + Battle.ScreenPoint(game, boss), "wait 1");
-			float hurt = 150 - F(boss, "CurrentHealth");
+			float hurt = 100 - F(boss, "CurrentHealth");
 			Assert.InRange(hurt, 10, 15);
 			game.Run("wait 2");
-			Assert.Equal(150 - hurt + 5, F(boss, "CurrentHealth"));
+			Assert.Equal(100 - hurt + 5, F(boss, "CurrentHealth"));
 			Assert.Equal(25f, F(healer, "CurrentHealth"));
 
 			game.Run("wait 3");
