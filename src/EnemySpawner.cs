@@ -161,6 +161,7 @@ public class EnemySpawner : MonoBehaviour {
 	public void ResumeSpawning() {
 		if (m_isInitialised) {
 			m_state = EState.Running;
+			StopAllCoroutines();
 			StartCoroutine(DoSpawning());
 		}
 	}

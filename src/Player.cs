@@ -140,9 +140,7 @@ public class Player : MonoBehaviour {
     
     public void RegenerateMana() {
         if ( m_currentMana < m_maxMana ) {
-            // Mana is not clamped, so the last tick can overshoot the maximum. For example, 24.99
-            // + 0.03 gives 25.02, and IsMaxMana then stays false.
-            m_currentMana += m_manaRegenAmount;
+            m_currentMana = Mathf.Min( m_currentMana + m_manaRegenAmount, m_maxMana );
         }
     }
     

@@ -128,9 +128,7 @@ public class PlayerShooting : MonoBehaviour {
             
             if ( projScript != null ) {
                 if ( secondArrow ) {
-                    float dmgRed = 0.0f;
-                    // dmgRed is 0, so the second arrow always gets 0 damage. GetDamage still runs
-                    // its random rolls.
+                    float dmgRed = 100.0f;
                     float dmg = (dmgRed * m_player.GetDamage()) / 100.0f;
                     projScript.Damage = dmg;
                 }

@@ -136,9 +136,9 @@ public class UITopBar : MonoBehaviour {
             setIgnoreTimeScale( true ).
             setOnUpdate( (float val) => {
                 int value = (int) val;
-                // Only one level-up is counted per update. For example, with 900 needed, 1000
-                // becomes level+1 with 100 shown against the next requirement.
-                if(value >= nextLevelExp) {
+                // Only one level-up is counted (value is not reduced before this test). For
+                // example, with 900 needed, 1000 becomes level+1 with 100 shown against the next requirement.
+                if(!nextLevel && value >= nextLevelExp) {
                     //level up
                     m_currentLevel++;
                     m_levelLabel.text = "Level: "+m_currentLevel.ToString();

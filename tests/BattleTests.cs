@@ -140,6 +140,20 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AfterTheDialogsEnemiesComeOneSpawnTimeApart()
+	{
+		using (Session game = Battle.NewPlayer())
+		{
+			Battle.EnterFirstVillage(game);
+			object spawner = Session.Get(Battle.Game(game), "m_spawner");
+			int spawned = (int)Session.Call(spawner, "GetAmountSpawnedUnits");
+			// Wave 1 of S1F1 brings one unit every 3 s: three in 9 s, however often the dialogs resumed the game.
+			game.Run("wait 9");
+			Assert.Equal(spawned + 3, Session.Call(spawner, "GetAmountSpawnedUnits"));
+		}
+	}
+
+	[Fact]
 	public void ArrowHurtsTheEnemyItMeetsAndAKillIsCountedWithItsReward()
 	{
 		using (Session game = Battle.NewPlayer())

@@ -97,6 +97,7 @@ public class ResultsTests
 			Battle.Hunt(game, 240);
 			string second = game.Run("wait 9", "look");
 			Assert.Contains("Popup_LevelResults/Level/Value: Level: 2", second);
+			Assert.Contains("Popup_LevelResults/TopBar/Level: Level: 2", second);
 			Assert.Equal(15, Get(game, "BaseReward"));
 			// The second win's tutorial points at NEXT WAVE.
 			game.Run("tap Tutorial.FinishTutorial", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1");

@@ -153,6 +153,20 @@ public class SpellsTests
 	}
 
 	[Fact]
+	public void WithTwoArrowsTheSecondArrowHurtsWhatItHits()
+	{
+		using (Session game = Start(Profile(0, 0, 11, 1)))
+		{
+			game.Run("wait 3");
+			object enemy = Spawn(game, "EnemyWalker", 20, 0);
+			// Aimed 3 units past the enemy's side: the first arrow misses, the second flies 1.5 units lower and hits.
+			string[] at = Battle.ScreenPoint(game, enemy).Split(' ');
+			game.Run("click " + at[0] + " " + (int.Parse(at[1]) + 30), "wait 2");
+			Assert.InRange(F(enemy, "Health") - F(enemy, "CurrentHealth"), 10, 15);
+		}
+	}
+
+	[Fact]
 	public void ManaComesBackOverTimeAndTheRefillButtonBuysItWithCrystals()
 	{
 		using (Session fresh = Battle.NewPlayer())
@@ -163,7 +177,10 @@ public class SpellsTests
 		// At level 5, a refill of 25 mana costs 25 / 25 * 3 + 5 / 2 = 5 crystals.
 		using (Session game = Start(Profile(8, 0, 26, 1)))
 		{
-			string look = game.Run("tap UIPlayerBar.BuyMana", "wait 10", "look");
+			// The last tick of regeneration fills the bar to its maximum, so a refill then costs nothing.
+			object player = Battle.Player(game);
+			player.GetType().GetField("m_currentMana", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(player, 24.99f);
+			string look = game.Run("wait 1", "tap UIPlayerBar.BuyMana", "wait 10", "look");
 			Assert.Contains("ManaRefill/Cost: 5", look);
 			Assert.Contains("TopBar/HardCurrency: 8", look);
 			look = game.Run("tap GameScene_Gameplay.OnSpellSlotTouched UISpellSlot#0", "drag 640 360 900 600", "wait 10", "look");
