@@ -48,7 +48,25 @@ public class DialogTests
 
 	private static void Step(Session game, string name)
 	{
-		Session.Call(Session.Call(game.Call("UnityEngine.GameObject", "Find", name), "GetComponent", game.Type("BaseTutorial")), "FinishTutorial");
+		game.Run("tap UIScreen_ShopSkills/" + name + ".FinishTutorial");
+	}
+
+	[Fact]
+	public void UnfinishedOpeningDialogWaitsBehindTheMainMenuUntilPlay()
+	{
+		string saves = Session.NewSaveFolder();
+		using (Session game = new Session(saves))
+		{
+			game.Run("wait 10");
+			Session.Call(game.Call("GameData", "GetInstance"), "CreateNewProfile", "Ayla");
+		}
+		using (Session game = new Session(saves))
+		{
+			string menu = game.Run("wait 10", "look");
+			Assert.Contains("menu UIScreen_MainMenu", menu);
+			Assert.Contains("pop-ups: \n", menu);
+			Assert.Contains("pop-ups: Popup_Dialog", game.Run("tap UIScreen_MainMenu.OnPressedPlay", "wait 3", "look"));
+		}
 	}
 
 	[Fact]
@@ -65,7 +83,7 @@ public class DialogTests
 		{
 			string map = game.Run("wait 10", "tap UIScreen_MainMenu.OnPressedPlay", "wait 2", "look");
 			Assert.Contains("Tutorial_UIScreen_World_PressButton_SkillsShop/Hint: Tap Skills", map);
-			string shop = game.Run("tap UITutorial.FinishTutorial", "wait 2", "tap Popup_Dialog.OnClick", "wait 1", "tap Popup_Dialog.OnClick", "wait 2", "look");
+			string shop = game.Run("tap Scene_Forest/HUD/NavBar/Tutorial_UIScreen_World_PressButton_SkillsShop.FinishTutorial", "wait 2", "tap Popup_Dialog.OnClick", "wait 1", "tap Popup_Dialog.OnClick", "wait 2", "look");
 			Assert.Contains("pop-ups: UIScreen_ShopSkills\n", shop);
 			Assert.Contains("Tutorial_UIScreen_ShopSkills_SelectSkill/Hint: Tap a spell", shop);
 			Assert.DoesNotContain("World_PressButton_SkillsShop/Hint", shop);
@@ -88,6 +106,10 @@ public class DialogTests
 			Assert.True((bool)Session.Call(tutorials, "IsTutorialCompleted", "tutorial8_forest1_buy_first_spell"));
 			object saved = Session.Call(Session.Call(game.Call("GameData", "GetInstance"), "GetTutorialsData"), "GetDataDictionary");
 			Assert.False((bool)((System.Collections.IDictionary)saved)["tutorial8_forest1_buy_first_spell"]);
+
+			// Out of the shop, the next village opens from the map (S1F2, under screen (340, 160)).
+			string map2 = game.Run("wait 1", "tap UIScreen_ShopSkills.GoBackToWorldScreen", "wait 2", "click 340 160", "wait 1", "look");
+			Assert.Contains("Popup_LevelPreview/Title: Forest Village 2", map2);
 		}
 	}
 }

@@ -44,15 +44,16 @@ public class ProfilesTests
 			Assert.Contains("Buttons/Play/Label: Play", menu);
 			Assert.True((bool)Session.Call(Data(game), "IsFirstPlayer"));
 
-			string world = Run(game, "tap UIScreen_MainMenu.OnPressedPlay\nwait 1\ntype Ayla\ntap Popup_CreateNewProfile.CreateNewProfile\n"
+			// A name emptied by the player gives the default name: the tap deselects the input, whose label then shows it.
+			string world = Run(game, "tap UIScreen_MainMenu.OnPressedPlay\nwait 1\ntype \ntap Popup_CreateNewProfile.CreateNewProfile\n"
 				+ "tap Popup_CreateNewProfile.PressPositiveButton\nwait 3\nlook");
 			Assert.Contains("screens: Scene_Forest\n", world);
-			Assert.Contains("TopBar/Name: Ayla", world);
+			Assert.Contains("TopBar/Name: Agorai", world);
 			Assert.Contains("TopBar/Level: Level: 1", world);
 
 			object data = Data(game);
 			Assert.Equal(1, Session.Call(data, "GetProfilesCount"));
-			Assert.Equal("Ayla", Session.Call(Session.Call(data, "GetPlayerData"), "GetPlayerName"));
+			Assert.Equal("Agorai", Session.Call(Session.Call(data, "GetPlayerData"), "GetPlayerName"));
 			object level = Session.Call(data, "GetLevelData");
 			Assert.True((bool)Session.Call(level, "IsLevelUnlocked", "S1F1"));
 			Assert.False((bool)Session.Call(level, "IsLevelUnlocked", "S1F2"));

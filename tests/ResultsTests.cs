@@ -42,7 +42,7 @@ public class ResultsTests
 			Assert.Contains("Popup_LevelResults/Tutorial_Popup_LevelResults_Continue/Hint: Tap CONTINUE", totals);
 
 			// The first win's tutorial points at Continue: tapping it there continues.
-			string map = game.Run("tap UITutorial.FinishTutorial", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1", "look");
+			string map = game.Run("tap Popup_LevelResults/Tutorial_Popup_LevelResults_Continue.FinishTutorial", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1", "look");
 			Assert.Contains("screens: Scene_Forest", map);
 			Assert.Contains("Scene_Forest/HUD/TopBar/SoftCurrency: 316", map);
 			Assert.Contains("Scene_Forest/HUD/TopBar/HardCurrency: 20", map);
@@ -91,7 +91,7 @@ public class ResultsTests
 		using (Session game = Battle.NewPlayer(saves))
 		{
 			Won(game);
-			game.Run("tap Popup_LevelResults.SkipStats", "tap UITutorial.FinishTutorial", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1");
+			game.Run("tap Popup_LevelResults.SkipStats", "tap Popup_LevelResults/Tutorial_Popup_LevelResults_Continue.FinishTutorial", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1");
 			Battle.EnterFirstVillage(game);
 			Assert.Equal(2, Wave(game));
 			Battle.Hunt(game, 240);
@@ -100,7 +100,7 @@ public class ResultsTests
 			Assert.Contains("Popup_LevelResults/TopBar/Level: Level: 2", second);
 			Assert.Equal(15, Get(game, "BaseReward"));
 			// The second win's tutorial points at NEXT WAVE.
-			game.Run("tap Tutorial.FinishTutorial", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1");
+			game.Run("tap Popup_LevelResults/Tutorial_Popup_LevelResults_Restart.FinishTutorial", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1");
 			Assert.Equal(3, Wave(game));
 			Battle.Hunt(game, 300);
 			Assert.True((bool)Get(game, "GameSucceeded"));
@@ -133,7 +133,8 @@ public class ResultsTests
 			Assert.Equal(5, Get(game, "RewardTotal"));
 
 			Assert.Contains("Popup_LevelResults/Tutorial_Popup_LevelResults_Restart/Hint: Tap to play again", lost);
-			string again = game.Run("tap Tutorial.FinishTutorial", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1", "look");
+			Assert.Throws<System.ArgumentException>(() => game.Run("tap Popup_LevelResults.Continue"));
+			string again = game.Run("tap Popup_LevelResults/Tutorial_Popup_LevelResults_Restart.FinishTutorial", "wait 2", "tap UIScreen_Loading.OnClickScreen", "wait 1", "look");
 			Assert.Contains("Scene_Gameplay/HUD/PlayerBar/Health/Label: 50/50", again);
 			Assert.Contains("Scene_Gameplay/HUD/TopBar/HardCurrency: 5", again);
 			Assert.DoesNotContain("Popup_LevelResults", again);
@@ -158,7 +159,7 @@ public class ResultsTests
 			Assert.DoesNotContain("VideoAd", got);
 			string shown = game.Run("tap Popup_Simple.PressPositiveButton", "wait 1", "look");
 			Assert.Contains("Popup_LevelResults/TopBar/HardCurrency: 25", shown);
-			game.Run("tap UITutorial.FinishTutorial", "wait 1");
+			game.Run("tap Popup_LevelResults/Tutorial_Popup_LevelResults_Continue.FinishTutorial", "wait 1");
 			object player = Session.Call(Battle.Data(game), "GetPlayerData");
 			Assert.Equal(25, Session.Call(player, "GetCurrency", System.Enum.Parse(game.Type("ECurrencyType"), "HardCurrency")));
 		}

@@ -49,6 +49,10 @@ public class StoreAndAdsTests
 			Assert.Contains("Scene_Forest/HUD/TopBar/HardCurrency: 0", after);
 			Assert.False((bool)Session.Call(Data(game), "HasPremiumKey"));
 			Assert.Equal(0, Currency(game, "SoftCurrency"));
+
+			// Only the store grants the key: no button reaches the game data's own setter.
+			Assert.Throws<System.ArgumentException>(() => game.Run("tap GameData.SetHasPremiumKey True"));
+			Assert.False((bool)Session.Call(Data(game), "HasPremiumKey"));
 		}
 		using (Session again = OnMap(saves))
 		{
@@ -179,7 +183,7 @@ public class StoreAndAdsTests
 			WorldMapTests.SkipStory(game);
 			Battle.EnterFirstVillage(game);
 			Battle.Hunt(game, 240);
-			game.Run("wait 0.7", "tap Popup_LevelResults.SkipStats", "tap Popup_LevelResults.Continue", "wait 2");
+			game.Run("wait 0.7", "tap Popup_LevelResults.SkipStats", "tap Popup_LevelResults/Tutorial_Popup_LevelResults_Continue.FinishTutorial", "wait 2");
 			Assert.Equal(0, game.Type("Supersonic").GetProperty("InterstitialsShown").GetValue(null));
 			Assert.Contains("loading UIScreen_Loading", game.Run("look"));
 		}

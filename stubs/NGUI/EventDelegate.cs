@@ -40,6 +40,12 @@ public class EventDelegate
 		throw new ArgumentException("EventDelegate: " + target.GetType().Name + " has no void " + methodName + "()");
 	}
 
+	/// <summary>Whether this calls the named method of that target.</summary>
+	internal bool Calls(object target, string methodName)
+	{
+		return m_callback != null && m_callback.Target == target && m_callback.Method.Name == methodName;
+	}
+
 	/// <summary>Runs the callback; false when there is none or its component has been destroyed.</summary>
 	public bool Execute()
 	{

@@ -112,10 +112,16 @@ public class SSSceneManager : MonoBehaviour
 		if (callback != null) callback();
 	}
 
-	/// <summary>Loads and shows the menu.</summary>
+	/// <summary>Loads the menu and shows it from the next frame, as a scene loaded by name is.</summary>
 	public virtual void LoadMenu(string sceneName, object data = null, SSCallBackDelegate onActive = null, SSCallBackDelegate onDeactive = null)
 	{
 		m_menuName = sceneName;
+		StartCoroutine(ShowNextFrame(sceneName, data, onActive, onDeactive));
+	}
+
+	private System.Collections.IEnumerator ShowNextFrame(string sceneName, object data, SSCallBackDelegate onActive, SSCallBackDelegate onDeactive)
+	{
+		yield return null;
 		Show(sceneName, data, onActive, onDeactive);
 	}
 

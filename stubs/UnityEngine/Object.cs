@@ -100,6 +100,8 @@ namespace UnityEngine
 		[NonSerialized] internal List<Component> m_components = new List<Component>();
 		[NonSerialized] internal bool m_activeSelf = true;
 		[NonSerialized] internal bool m_isAsset;
+		/// <summary>The scene file a root object was loaded from.</summary>
+		[NonSerialized] internal string m_sceneName;
 		[NonSerialized] internal bool m_dontDestroy;
 		[NonSerialized] internal Transform m_transform;
 

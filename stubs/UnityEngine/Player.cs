@@ -76,14 +76,37 @@ namespace UnityEngine
 
 		private static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
 
-		/// <summary>Calls the public method of the active instance of a component type, as a button wired to it does.</summary>
+		/// <summary>The scene whose managers no button of the game is wired to.</summary>
+		public const string ManagersScene = "Scene_Global";
+
+		/// <summary>Calls a public method, as a button wired to it does: Type.Method on the first active instance of a
+		/// component type, or Root/Child.Method on the component of that active object that has the method. A tap
+		/// deselects the selected text input, reaches nothing of the managers' scene, and no method whose buttons are all
+		/// disabled.</summary>
 		private static string Tap(string[] words)
 		{
 			int dot = words[1].LastIndexOf('.');
-			Type type = SceneLoader.FindType(words[1].Substring(0, dot));
+			string name = words[1].Substring(0, dot);
 			string methodName = words[1].Substring(dot + 1);
-			Object target = Object.FindObjectOfType(type);
-			if (target == null) throw new ArgumentException("no active " + type.Name);
+			Component target = null;
+			if (name.IndexOf('/') > 0)
+			{
+				GameObject go = GameObject.Find(name);
+				if (go == null) throw new ArgumentException("no active object " + name);
+				foreach (Component c in go.GetComponents<Component>()) if (target == null && c.GetType().GetMethod(methodName) != null) target = c;
+				if (target == null) throw new ArgumentException("no method " + methodName + " on " + name);
+			}
+			else target = (Component)Object.FindObjectOfType(SceneLoader.FindType(name));
+			if (target == null) throw new ArgumentException("no active " + name);
+			Type type = target.GetType();
+			if (target.transform.root.gameObject.m_sceneName == ManagersScene) throw new ArgumentException(type.Name + " is a manager of " + ManagersScene + ": no button taps it");
+			if (UIInput.selection != null && UIInput.selection.gameObject != target.gameObject) UIInput.selection.isSelected = false;
+			bool wired = false, enabled = false;
+			foreach (UIButton button in Object.FindObjectsOfType<UIButton>())
+			{
+				foreach (EventDelegate call in button.onClick) if (call.Calls(target, methodName)) { wired = true; enabled |= button.isEnabled; }
+			}
+			if (wired && !enabled) throw new ArgumentException("the button of " + type.Name + "." + methodName + " is disabled");
 			int count = words.Length - 2;
 			foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Public))
 			{

@@ -13,10 +13,11 @@ namespace UnityEngine
 	{
 		private static string s_persistentDataPath;
 
-		/// <summary>Where saves go: save/ under the working folder unless a test points it elsewhere.</summary>
+		/// <summary>Where saves go, made when asked for, as Unity's always exists: save/ under the working folder unless
+		/// a test points it elsewhere.</summary>
 		public static string persistentDataPath
 		{
-			get { return s_persistentDataPath ?? Path.Combine(Directory.GetCurrentDirectory(), "save"); }
+			get { return Directory.CreateDirectory(s_persistentDataPath ?? Path.Combine(Directory.GetCurrentDirectory(), "save")).FullName; }
 			set { s_persistentDataPath = value; }
 		}
 
