@@ -77,7 +77,7 @@ namespace UnityEngine
 		private static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
 
 		/// <summary>The scene whose managers no button of the game is wired to.</summary>
-		public const string ManagersScene = "Scene_Global";
+		private const string ManagersScene = "Scene_Global";
 
 		/// <summary>Calls a public method, as a button wired to it does: Type.Method on the first active instance of a
 		/// component type, or Root/Child.Method on the component of that active object that has the method. A tap
@@ -93,7 +93,7 @@ namespace UnityEngine
 			{
 				GameObject go = GameObject.Find(name);
 				if (go == null) throw new ArgumentException("no active object " + name);
-				foreach (Component c in go.GetComponents<Component>()) if (target == null && c.GetType().GetMethod(methodName) != null) target = c;
+				target = Array.Find(go.GetComponents<Component>(), c => Array.Exists(c.GetType().GetMethods(), m => m.Name == methodName));
 				if (target == null) throw new ArgumentException("no method " + methodName + " on " + name);
 			}
 			else target = (Component)Object.FindObjectOfType(SceneLoader.FindType(name));
