@@ -32,6 +32,7 @@ public class ResultsTests
 			string totals = game.Run("wait 8", "look");
 			Assert.Contains("Popup_LevelResults/Kills/Value: 8", totals);
 			Assert.Contains("Popup_LevelResults/Gold/Value: 316", totals);
+			Assert.Contains("Popup_LevelResults/TopBar/SoftCurrency: 316", totals);
 			Assert.Contains("Popup_LevelResults/Experience/Value: 38", totals);
 			Assert.Contains("Popup_LevelResults/Level/Value: Level: 1", totals);
 			Assert.Contains("Popup_LevelResults/BaseReward/Value: 10", totals);

@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Runs value tweens: each frame after LateUpdate every live tween moves from its start value to its end value
-/// over its time and calls its update callback; at the end it calls its complete callback once and is dropped.
+/// over its time and calls its update callback; once every tween of the frame has had its update, each one that
+/// ended calls its complete callback once and is dropped.
 /// </summary>
 public static class LeanTween
 {
@@ -61,8 +62,9 @@ public static class LeanTween
 		}
 	}
 
-	/// <summary>Advances every tween by one frame. Callbacks may start or cancel tweens, so this walks a copy
-	/// and skips the tweens that ended during the walk.</summary>
+	/// <summary>Advances every tween by one frame: first every live tween gets its update (its end value where its
+	/// time is up), then the tweens that ended get their complete callbacks. Callbacks may start or cancel tweens, so
+	/// this walks copies and skips the tweens cancelled during the walk.</summary>
 	private static void Tick()
 	{
 		if (s_tweens.Count == 0)
@@ -70,46 +72,46 @@ public static class LeanTween
 			return;
 		}
 		LTDescr[] tweens = s_tweens.ToArray();
+		List<LTDescr> ended = new List<LTDescr>();
 		foreach (LTDescr tween in tweens)
 		{
-			if (!tween.m_done)
+			if (!tween.m_done && Step(tween))
 			{
-				Step(tween);
+				ended.Add(tween);
+			}
+		}
+		foreach (LTDescr tween in ended)
+		{
+			// A tween cancelled by an earlier callback of this frame gets no completion.
+			if (tween.m_done)
+			{
+				continue;
+			}
+			Remove(tween);
+			if (tween.m_onComplete != null)
+			{
+				tween.m_onComplete();
 			}
 		}
 	}
 
-	/// <summary>Moves one tween on by this frame's time, then ends it if its time is up.</summary>
-	private static void Step(LTDescr tween)
+	/// <summary>Moves one tween on by this frame's time and gives it its value; true when its time is up.</summary>
+	private static bool Step(LTDescr tween)
 	{
 		// A tween whose object was destroyed is dropped without callbacks.
 		if (tween.m_hasObject && tween.m_gameObject == null)
 		{
 			Remove(tween);
-			return;
+			return false;
 		}
 
 		tween.m_elapsed += tween.m_ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 		float ratio = tween.m_time > 0.0f ? Mathf.Clamp01(tween.m_elapsed / tween.m_time) : 1.0f;
-		if (ratio < 1.0f)
-		{
-			if (tween.m_onUpdate != null)
-			{
-				tween.m_onUpdate(tween.m_from + (tween.m_to - tween.m_from) * ratio);
-			}
-			return;
-		}
-
-		// Removed before the last callbacks, which may start or cancel tweens themselves.
-		Remove(tween);
 		if (tween.m_onUpdate != null)
 		{
-			tween.m_onUpdate(tween.m_to);
+			tween.m_onUpdate(ratio < 1.0f ? tween.m_from + (tween.m_to - tween.m_from) * ratio : tween.m_to);
 		}
-		if (tween.m_onComplete != null)
-		{
-			tween.m_onComplete();
-		}
+		return ratio >= 1.0f;
 	}
 
 	private static void Remove(LTDescr tween)
