@@ -230,6 +230,8 @@ public class GameData : MonoBehaviour {
 		// exists.
 		if (m_currentProfile == profile) {
 			m_currentProfile = null;
+			// The loaded player data is the deleted profile's, so no fallback profile takes its level.
+			m_playerData = null;
 			if (m_profilesData.Count > 0) {
 				m_currentProfile = m_profilesData[0];
 			}
@@ -242,6 +244,9 @@ public class GameData : MonoBehaviour {
 	
 	public void SelectProfile(GameDataProfile profile) {
 		m_currentProfile = profile;
+		// The loaded player data is the previous profile's until LoadGameSave loads this one's, so
+		// SaveProfiles must not write its level into the selected profile.
+		m_playerData = null;
 		SaveProfiles();
 	}
 	

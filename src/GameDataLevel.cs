@@ -133,9 +133,12 @@ public class GameDataLevel
 
     public void Load(GameDataSaveLevel saveData)
     {
-        // Takes the saved dictionary as is, so levels added to the constructor list are dropped
-        // for older saves.
-        this.m_levelWave = saveData.LevelWaves;
+        // Saved values overwrite the constructor's table, so levels added to it since an older
+        // save was written stay in it, locked.
+        foreach (KeyValuePair<string, int> kvp in saveData.LevelWaves)
+        {
+            this.m_levelWave[kvp.Key] = kvp.Value;
+        }
         this.m_currentWorld = saveData.CurrentStage;
         this.m_cameraPosition = saveData.CameraPosition;
     }

@@ -17,7 +17,11 @@ public class SGInterstitials : MonoBehaviour {
     /// </summary>
     void Start()
     {
+        #if UNITY_IPHONE
+        m_adUnitId = m_adUnitIdIOS;
+        #else
         m_adUnitId = m_adUnitIdAndroid;
+        #endif
         Initialise();
     }
 

@@ -39,9 +39,15 @@ public class SGKeyValueStore
 			// SerializationException.
 			bf.Binder = new StoredTypesBinder();
 		    FileStream file = File.Open(Application.persistentDataPath + "/" + m_fileName, FileMode.Open);
-		    // Replaces the whole table, so keys set before Load are lost.
-		    m_data = (Hashtable)bf.Deserialize(file);
-		    file.Close();
+		    try
+		    {
+		        // Replaces the whole table, so keys set before Load are lost.
+		        m_data = (Hashtable)bf.Deserialize(file);
+		    }
+		    finally
+		    {
+		        file.Close();
+		    }
 		}
 	}
 	

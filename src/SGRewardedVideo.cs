@@ -19,7 +19,11 @@ public class SGRewardedVideo : MonoBehaviour
     /// </summary>
     void Start()
     {
+        #if UNITY_IPHONE
+        m_adUnitId = m_adUnitIdIOS;
+        #else
         m_adUnitId = m_adUnitIdAndroid;
+        #endif
         Initialise();
     }
 

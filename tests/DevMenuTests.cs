@@ -88,6 +88,26 @@ public class DevMenuTests
 	}
 
 	[Fact]
+	public void LevelsMissingFromAnOlderSaveCanStillBeUnlocked()
+	{
+		string saves = Session.NewSaveFolder();
+		using (Session game = StoreAndAdsTests.OnMap(saves))
+		{
+			// A save written before S1F2 was in the level table.
+			object data = StoreAndAdsTests.Data(game);
+			Session.Call(Session.Get(Session.Call(data, "GetLevelData"), "m_levelWave"), "Remove", "S1F2");
+			Session.Call(data, "SaveGame");
+		}
+		using (Session game = StoreAndAdsTests.OnMap(saves))
+		{
+			game.Run("tap GameScene_WorldMap.GoToDevMenu", "tap UIScreen_DevMenu.UnlockLevels", "wait 1");
+			object level = Session.Call(StoreAndAdsTests.Data(game), "GetLevelData");
+			Assert.True((bool)Session.Call(level, "IsLevelUnlocked", "S1F2"));
+			Assert.True((bool)Session.Call(level, "IsLevelUnlocked", "S1F3"));
+		}
+	}
+
+	[Fact]
 	public void LoadingScreenShowsATipValidAtTheProgressForAWorldNotForTheMainMenu()
 	{
 		using (Session game = new Session())

@@ -152,4 +152,23 @@ public class ProfilesTests
 			Assert.Equal("Ayla", Session.Call(Session.Call(Data(again), "GetCurrentProfile"), "GetPlayerName"));
 		}
 	}
+
+	[Fact]
+	public void SelectedProfileKeepsItsOwnLevelWhenTheGameStopsRightAfter()
+	{
+		string saves = Session.NewSaveFolder();
+		using (Session game = StoreAndAdsTests.OnMap(saves))
+		{
+			Session.Call(Data(game), "CreateNewProfile", "Brom");
+			Run(game, "tap GameScene_WorldMap.GoToDevMenu\ntap UIScreen_DevMenu.GiveExp45\ntap UIScreen_DevMenu.GoBackToWorldScreen\nwait 1\n"
+				+ "tap GameScene_WorldMap.GoToMainMenu\nwait 2\ntap UIScreen_MainMenu.ShowProfiles\nwait 1");
+			Run(game, "tap Popup_Profiles.SelectProfile " + Panel(game, "Ayla"));
+		}
+		using (Session again = new Session(saves))
+		{
+			string list = Run(again, "wait 10\ntap UIScreen_MainMenu.ShowProfiles\nwait 1\nlook").Replace("\r", "");
+			Assert.Contains("Name: Ayla\nPopup_Profiles/ScrollView/Grid/Profile(Clone)/Level: Level 1\n", list);
+			Assert.Contains("Name: Brom\nPopup_Profiles/ScrollView/Grid/Profile(Clone)/Level: Level 2\n", list);
+		}
+	}
 }
