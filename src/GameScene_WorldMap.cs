@@ -117,7 +117,7 @@ public class GameScene_WorldMap : GameScene
 		// Save camera position
 		var data = GameData.GetInstance();
 
-		if(!data.IsGameSaveLoaded())
+		if(data == null || !data.IsGameSaveLoaded())
 		{
 			return;
 		}
@@ -198,6 +198,7 @@ public class GameScene_WorldMap : GameScene
 		m_hudAnim.Play(m_hudAnimShow);
 		
 		m_isShowHUD = true;
+		m_isHideHUD = false;
 	}
 
 	public void HideHUD()

@@ -77,6 +77,8 @@ public class Popup_Base : Popup
 		OnClick dgNegative				= OnClickNegative;
 		OnClickPositive					= null;
 		OnClickNegative					= null;
+		Title							= null;
+		Message							= null;
 		SingleButton					= false;
 
 		// Only one callback ever runs; the positive press wins if both flags are set.

@@ -213,7 +213,7 @@ public class Popup_LevelResults : Popup
 		else
 		{
 			Player player = Game.GetInstance().GetPlayer();
-			int missingHealth = (int)(player.MaxHealth - m_videoReward);
+			int missingHealth = (int)(player.MaxHealth - player.CurrentHealth);
 
 			if( m_attempts == 1 )
 			{
@@ -263,9 +263,10 @@ public class Popup_LevelResults : Popup
 		Popup_Base.SingleButton = true;
         GameSceneManager.GetInstance().ShowPopUp("Popup_Simple");
 
-        // Update game data
+        // Update game data (crystals only for a won level; a lost one gets the health boost)
         GameData gameData = GameData.GetInstance();
-        gameData.GetPlayerData().AddCurrency(ECurrencyType.HardCurrency, (int)m_videoReward);
+        if( m_levelResult.GameSucceeded )
+            gameData.GetPlayerData().AddCurrency(ECurrencyType.HardCurrency, (int)m_videoReward);
         gameData.SaveGame();
 	}
 
@@ -448,7 +449,8 @@ public class Popup_LevelResults : Popup
 	// Gets called in prefab via TweenScale eventReceiver on level panel
 	public void CountLevel()
 	{
-		int nextLevelExp = SkillSystem.GetNextLevelExperience(m_levelResult.CurrentPlayerLevel);
+		int playerLevel = m_levelResult.CurrentPlayerLevel;
+		int nextLevelExp = SkillSystem.GetNextLevelExperience(playerLevel);
 		int previousNextLevelExp = nextLevelExp;
 
 		float expFrom = m_levelResult.CurrentExperience;
@@ -463,11 +465,11 @@ public class Popup_LevelResults : Popup
 			// Check if player reached next level (once: exp is not reduced before this test, and the award gives one level)
 			if( !nextLevel && exp >= nextLevelExp )
 			{
-				m_levelResult.CurrentPlayerLevel++;
-				m_levelLabel.text = "Level: " + m_levelResult.CurrentPlayerLevel.ToString();
+				playerLevel++;
+				m_levelLabel.text = "Level: " + playerLevel.ToString();
 
 				previousNextLevelExp = nextLevelExp;
-				nextLevelExp = SkillSystem.GetNextLevelExperience(m_levelResult.CurrentPlayerLevel);
+				nextLevelExp = SkillSystem.GetNextLevelExperience(playerLevel);
 
 				nextLevel = true;
 			}

@@ -72,6 +72,9 @@ public class Popup_Settings : Popup
     public override void OnHide()
     {
         base.OnHide();
+
+        // The next OnEnable sets the sliders before OnShow, and those changes must not be stored.
+        m_isInitialised = false;
     }
 
     public override void OnShow()

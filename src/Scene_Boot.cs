@@ -92,6 +92,7 @@ public class Scene_Boot : SGScene
 		m_logoTween.duration			= m_fadeInDuration;
 		// The fade-in waits a fixed 1.5 seconds, not m_duration, which only delays the fade-out.
 		m_logoTween.delay				= 1.5f;
+		m_logoTween.ResetToBeginning();
 		// The fade-in handler rewires this same tween for the fade-out, so one component drives
 		// both steps.
 		m_logoTween.SetOnFinished(new EventDelegate(OnLogoTweenIntroFinished));

@@ -38,6 +38,16 @@ public class UIEnemyHealthBar : MonoBehaviour {
 
         if (m_healthBarObj != null) {
             m_healthBarObj.SetActive (false);
+            // Hidden again, so that Update shows and fades in the bar when the enemy next asks for it.
+            m_isHidden = true;
+        }
+    }
+
+    //--------------------------------------------------------------------------
+    void OnDestroy() {
+        // The bar lives under the UI camera, not under the enemy, so it goes with the enemy here.
+        if (m_healthBarObj != null) {
+            Object.Destroy (m_healthBarObj);
         }
     }
 

@@ -79,20 +79,20 @@ public class UINavBar : MonoBehaviour {
 
     //--------------------------------------------------------------------------
 	public void GoToShopSkills() {
-        // Map input is turned off before the check. It is turned back on by OnReturnToWorld when
-        // the shop closes.
-        GameScene_WorldMap.SetMapInputEnabled( false );
+        // Map input is turned off only when the shop opens. It is turned back on by OnReturnToWorld
+        // when the shop closes.
         GameSceneManager gameSceneManager = GameSceneManager.GetInstance();
         if(!gameSceneManager.IsAnyPopUpActive()) {
+            GameScene_WorldMap.SetMapInputEnabled( false );
             gameSceneManager.ShowPopUp( "UIScreen_ShopSkills", null, null, OnReturnToWorld );
         }
 	}
 
     //--------------------------------------------------------------------------
 	public void GoToShopWeapons() {
-        GameScene_WorldMap.SetMapInputEnabled( false );
         GameSceneManager gameSceneManager = GameSceneManager.GetInstance();
         if(!gameSceneManager.IsAnyPopUpActive()) {
+            GameScene_WorldMap.SetMapInputEnabled( false );
             gameSceneManager.ShowPopUp( "UIScreen_ShopWeapons", null, null, OnReturnToWorld );
         }
 	}

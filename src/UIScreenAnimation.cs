@@ -44,33 +44,37 @@ public class UIScreenAnimation : MonoBehaviour
 
     private void Update()
     {
-        // Checked every frame: once the clip stops playing, the state returns to Idle and the
-        // callback runs once, then is cleared.
+        // Checked every frame: once the clip stops playing (a missing clip does not play), the state
+        // returns to Idle and the callback is cleared, then runs once.
         switch( m_state )
         {
             case EState.Show: 
-                if( !animation.IsPlaying(m_animClipIn.name) )
+                if( m_animClipIn == null || !animation.IsPlaying(m_animClipIn.name) )
                 {
                     m_state = EState.Idle;
                     m_IsEndAnim = true;
+                    m_IsPlaying = false;
 
                     if( m_onFinished != null )
                     {
-                        m_onFinished();
+                        OnFinished onFinished = m_onFinished;
                         m_onFinished = null;
+                        onFinished();
                     }
                 }
                 break;
             case EState.Hide: 
-                if( !animation.IsPlaying(m_animClipOut.name) )
+                if( m_animClipOut == null || !animation.IsPlaying(m_animClipOut.name) )
                 {
                     m_state = EState.Idle;
                     m_IsEndAnim = true;
+                    m_IsPlaying = false;
                     
                     if( m_onFinished != null )
                     {
-                        m_onFinished();
+                        OnFinished onFinished = m_onFinished;
                         m_onFinished = null;
+                        onFinished();
                     }
                 }
                 break;
@@ -101,8 +105,9 @@ public class UIScreenAnimation : MonoBehaviour
 
             if( m_onFinished != null )
             {
-                m_onFinished();
+                OnFinished onFinished = m_onFinished;
                 m_onFinished = null;
+                onFinished();
             }
         }
         
@@ -138,6 +143,11 @@ public class UIScreenAnimation : MonoBehaviour
     { 
         PlayPrepare( anim );
         
+        if( anim == null )
+        {
+            return;
+        }
+
         animation.Stop();
         PlayAnimation( anim.name );
     }
@@ -146,6 +156,11 @@ public class UIScreenAnimation : MonoBehaviour
     { 
         PlayPrepare( anim );
         
+        if( anim == null )
+        {
+            return;
+        }
+
         animation.Play();
         
         animation[anim.name].time = 0;
@@ -182,6 +197,7 @@ public class UIScreenAnimation : MonoBehaviour
     void PlayAnimation( string clip ) 
     {
         m_IsEndAnim = false;
+        m_IsPlaying = true;
 
         animation.Play( clip );
     }

@@ -56,7 +56,8 @@ public class UIScreen_TopBar : SGScene
 		}
 		else
 		{
-			LeanTween.value(m_softCurrencyLabel.gameObject, (float)previousAmount, (float)currentAmount, 0.5f).setOnUpdate(
+			LeanTween.cancel(m_hardCurrencyLabel.gameObject);
+			LeanTween.value(m_hardCurrencyLabel.gameObject, (float)previousAmount, (float)currentAmount, 0.5f).setOnUpdate(
 				(float val)=>
 				{
 					int valnew = (int)val;

@@ -62,15 +62,15 @@ public class UIShopWeapon : MonoBehaviour {
 			// Only unlocked weapons get a colour tween, so a locked weapon keeps its black tint
 			// when selected.
 			if (m_isUnlocked) {
-				TweenColor.Begin (m_image.gameObject, 0.1f, Color.white);
+				TweenColor.Begin (m_image.gameObject, m_tweenDuration, Color.white);
 			}
 			// Z stays at 1 so that only the X and Y size of the card changes.
-			TweenScale.Begin (m_scaleGroup, 0.1f, new Vector3 (m_selectedScale, m_selectedScale, 1));
+			TweenScale.Begin (m_scaleGroup, m_tweenDuration, new Vector3 (m_selectedScale, m_selectedScale, 1));
 		} else {
 			if (m_isUnlocked) {
-				TweenColor.Begin (m_image.gameObject, 0.1f, Color.grey);
+				TweenColor.Begin (m_image.gameObject, m_tweenDuration, Color.grey);
 			}
-			TweenScale.Begin (m_scaleGroup, 0.1f, new Vector3 (m_unselectedScale, m_unselectedScale, 1));
+			TweenScale.Begin (m_scaleGroup, m_tweenDuration, new Vector3 (m_unselectedScale, m_unselectedScale, 1));
 		}
 	}
 

@@ -46,9 +46,10 @@ public class UIStar : MonoBehaviour {
             // if evt is null.
             tweenScale.SetOnFinished( evt );
         }
+        // The delay runs on the tween's real time, so it also passes while the game is paused.
+        tweenScale.delay = delay;
         tweenScale.ResetToBeginning();
         
-        // The delay argument is not waited on. The coroutine ends after one frame.
         yield return true;
     }
 

@@ -174,6 +174,7 @@ public class UITopBar : MonoBehaviour {
 			    } );
 		} else {
             //hard currency
+            LeanTween.cancel( m_hardCurrencyLabel.gameObject );
             LeanTween.value( m_hardCurrencyLabel.gameObject, previousAmount, newAmount, duration )
                 .setIgnoreTimeScale( true )
                 .setOnUpdate( (float val) => {

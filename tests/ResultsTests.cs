@@ -170,9 +170,14 @@ public class ResultsTests
 			Battle.EnterFirstVillage(game);
 			game.Run("wait 80", "tap Popup_LevelResults.WatchRewardedVideo");
 			Assert.Contains("Popup_Simple/Message: By watching video you will receive +8 health boost.", game.Run("look"));
+			// Asked again after a cancel, the boost still follows the missing health.
+			game.Run("tap Popup_Simple.PressNegativeButton", "tap Popup_LevelResults.WatchRewardedVideo");
+			Assert.Contains("Popup_Simple/Message: By watching video you will receive +8 health boost.", game.Run("look"));
 			string again = game.Run("tap Popup_Simple.PressPositiveButton", "tap Popup_Simple.PressPositiveButton", "wait 2",
 				"tap UIScreen_Loading.OnClickScreen", "wait 1", "look");
 			Assert.Contains("Scene_Gameplay/HUD/PlayerBar/Health/Label: 58/58", again);
+			// The boost is no crystals: the top bar shows the defeat's reward alone.
+			Assert.Contains("Scene_Gameplay/HUD/TopBar/HardCurrency: 5", again);
 		}
 	}
 
