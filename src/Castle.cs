@@ -49,13 +49,13 @@ public class Castle : MonoBehaviour
 				/// </summary>
 				public void SetDestrutionPhase(int phase) {
 						// remove previous
-						if(phase == 2) {
+						if(phase == 1) {
 								m_destructionPhases[0].SetActive(false);
 						}
-						else if(phase == 3) {
+						else if(phase == 2) {
 								m_destructionPhases[1].SetActive(false);
 						}
-						else if(phase == 4) {
+						else if(phase == 3) {
 								m_destructionPhases[2].SetActive(false);
 						}
 
@@ -185,16 +185,16 @@ public class Castle : MonoBehaviour
 			
 			// Checks run from lowest band up, so a large hit jumps straight to the deepest phase
 			// its health reaches.
-			if(healthPct <= 5 && m_currentCastleLevel.GetCurrentPhase() != 3) {
+			if(healthPct <= 5 && m_currentCastleLevel.GetCurrentPhase() < 3) {
 					m_currentCastleLevel.SetDestrutionPhase(3);
 			}
-			else if(healthPct <= 25 && m_currentCastleLevel.GetCurrentPhase() != 2) {
+			else if(healthPct <= 25 && m_currentCastleLevel.GetCurrentPhase() < 2) {
 					m_currentCastleLevel.SetDestrutionPhase(2);
 			}
-			else if(healthPct <= 50 && m_currentCastleLevel.GetCurrentPhase() != 1) {
+			else if(healthPct <= 50 && m_currentCastleLevel.GetCurrentPhase() < 1) {
 					m_currentCastleLevel.SetDestrutionPhase(1);
 			}
-			else if(healthPct <= 75 && m_currentCastleLevel.GetCurrentPhase() != 0) {
+			else if(healthPct <= 75 && m_currentCastleLevel.GetCurrentPhase() < 0) {
 					m_currentCastleLevel.SetDestrutionPhase(0);
 			}
     }

@@ -135,6 +135,7 @@ public class EnemySpawner : MonoBehaviour {
 		m_firstSpawn = true;
 		m_isInitialised = false;
 		m_prefabsToChoose.Clear();		
+		m_numberSpawnedUnits = new int[3];
 		
 		m_bossTime = 0;
 		m_bossSpawned = false;
@@ -173,9 +174,9 @@ public class EnemySpawner : MonoBehaviour {
 			m_state = EState.Running;
 		}
 		
-		// && binds tighter than ||. The loop keeps going while regular units remain, or while a
-		// spawned boss is alive.
-		while (GetAmountSpawnedUnits() < m_wave.TotalUnits || m_bossEnemy != null && !m_bossEnemy.IsDead) {
+		// && binds tighter than ||. The loop keeps going while regular units remain, while a boss
+		// is still to come, or while a spawned boss is alive.
+		while (GetAmountSpawnedUnits() < m_wave.TotalUnits || m_bossPrefab != null || m_bossEnemy != null && !m_bossEnemy.IsDead) {
 			if (m_state == EState.Paused) {
 				break;
 			}
@@ -196,6 +197,9 @@ public class EnemySpawner : MonoBehaviour {
 						yield return new WaitForSeconds(m_wave.SpawnTime);
 						SpawnBossWave();
 					}
+				} else if (m_bossPrefab != null) {
+					// The boss is still to come; Update spawns it while the state is Running.
+					yield return null;
 				} else {
 					m_state = EState.Finished;
 					break;

@@ -140,6 +140,22 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void BossComesAtItsTimeAfterTheWavesUnitsAreOut()
+	{
+		using (Session game = Battle.NewPlayer())
+		{
+			Session.Call(Battle.Levels(game), "SetNextWave", "S1F1");
+			Session.Call(Battle.Levels(game), "SetNextWave", "S1F1");
+			// Wave 3 of S1F1 with two units: both are out after 3 s, the boss is due at 20 s.
+			object wave = ((Array)Session.Get(Session.Call(Session.Call(Battle.Data(game), "GetAssetsData"), "GetLevelAsset", "S1F1"), "m_waves")).GetValue(2);
+			wave.GetType().GetField("m_totalUnits", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(wave, 2);
+			Battle.EnterFirstVillage(game);
+			game.Run("wait 21");
+			Assert.Contains(Battle.Enemies(game), e => (bool)Session.Call(e, "IsBoss"));
+		}
+	}
+
+	[Fact]
 	public void AfterTheDialogsEnemiesComeOneSpawnTimeApart()
 	{
 		using (Session game = Battle.NewPlayer())
