@@ -70,7 +70,7 @@ public class Game : MonoBehaviour
 	/// \brief This functions is automatically called each frame.
 	private void Update()
 	{
-        // Nothing is checked before OnEnter has run or while paused; Reset clears the spawner, so
+        // Nothing is checked before OnEnter has run or while paused; Reset clears the level, so
         // after OnExit or OnRestart this returns every frame.
         if (m_spawner == null ||
 			m_selectedLevelDef == null ||
@@ -401,7 +401,7 @@ public class Game : MonoBehaviour
 		GameSceneManager.GetInstance().ShowPopUp("Popup_LevelResults", null, PauseGame);
 	}
 
-	/// \brief Selects current GameData singleton and clears current result data. Sets enemies to kill to 0. Stops spawning, clears spawner reference, level def and enemy list.
+	/// \brief Selects current GameData singleton and clears current result data. Sets enemies to kill to 0. Stops spawning, clears level def and enemy list.
 	private void Reset()
 	{
 		GameData gameData = GameData.GetInstance();
@@ -413,9 +413,6 @@ public class Game : MonoBehaviour
 		m_state = EState.None;
 
 		m_spawner.StopSpawning();
-		// The reference set in the Inspector is lost. OnEnter after OnExit would fail at
-		// m_spawner.Wave, and Update stays idle while it is null.
-		m_spawner = null;
 
 		m_selectedLevelDef = null;
 

@@ -276,7 +276,7 @@ public class GameScene_Gameplay : GameScene
 		// Shooting stays off while the spell marker is being placed.
 		m_player.SetShootingEnabled(false);
 
-        Transform spellMarkerTr = PoolBoss.SpawnInPool(spellSlot.SpellDef.SpellMarker.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+        Transform spellMarkerTr = PoolBoss.SpawnInPool(spellSlot.SpellDef.SpellMarker.transform, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
         SpellMarker spellMarker = spellMarkerTr.GetComponent<SpellMarker>();
 		spellMarker.SpellSlot = spellSlot;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Slows enemies while they are inside the trigger by a percentage of their current speed.
+/// Slows enemies while they are inside the trigger by a percentage of their base speed.
 /// </summary>
 public class Moat : MonoBehaviour {
     [SerializeField]
@@ -19,8 +19,8 @@ public class Moat : MonoBehaviour {
     private void OnTriggerExit( Collider collider ) {
         AIEnemy enemy = collider.GetComponent<AIEnemy>();
         if ( enemy != null ) {
-            // This is recomputed from the speed on exit, which is already reduced, so the amount
-            // given back can be smaller than the amount taken.
+            // Speed is the base speed, which the moat does not change, so this gives back exactly
+            // the amount taken on enter.
             float reduction = (m_speedReductionPct * enemy.Speed) / 100.0f;
             enemy.ReduceSpeed( -reduction );
         }

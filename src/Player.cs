@@ -70,12 +70,10 @@ public class Player : MonoBehaviour {
         if ( game.IsGameRunning() ) {
             // Only one tick is applied per frame, so when frames are longer than the regen time,
             // mana regenerates more slowly than intended.
+            m_manaRegenTimeState += Time.deltaTime;
             if ( m_manaRegenTimeState >= m_manaRegenTime ) {
                 RegenerateMana();
                 m_manaRegenTimeState -= m_manaRegenTime;
-            }
-            else {
-                m_manaRegenTimeState += Time.deltaTime;
             }
         }
     }
@@ -200,10 +198,9 @@ public class Player : MonoBehaviour {
         // Check if we can penetrate the arrow
         if ( player.HasSkill( (int)SkillSystem.ESkillID.DoubleArrowChance ) ) {
             float pct = SkillSystem.GetSkillValue( (int)SkillSystem.ESkillID.DoubleArrowChance );
-            // The roll is 0 to 99 and uses <=, so a 10 percent value succeeds on 11 of 100 rolls,
-            // and 0 percent still succeeds on a roll of 0.
+            // The roll is 0 to 99, so a 10 percent value succeeds on 10 of 100 rolls.
             int dice = Random.Range( 0, Player.CRITICAL_DAMAGE );
-            if ( dice <= pct ) {
+            if ( dice < pct ) {
                 return true;
             }
         }
@@ -216,7 +213,7 @@ public class Player : MonoBehaviour {
         if ( player.HasSkill( (int)SkillSystem.ESkillID.SingleShotSwitch ) ) {
             float pct = SkillSystem.GetSkillValue( (int)SkillSystem.ESkillID.SingleShotSwitch );
             int dice = Random.Range( 0, Player.CRITICAL_DAMAGE );
-            if ( dice <= pct ) {
+            if ( dice < pct ) {
                 return true;
             }
         }
@@ -229,7 +226,7 @@ public class Player : MonoBehaviour {
         if ( player.HasSkill( (int)SkillSystem.ESkillID.RangeCertaintyUpgrade ) ) {
             float pct = SkillSystem.GetSkillValue( (int)SkillSystem.ESkillID.RangeCertaintyUpgrade );
             int dice = Random.Range( 0, Player.CRITICAL_DAMAGE );
-            if ( dice <= pct ) {
+            if ( dice < pct ) {
                 return true;
             }
         }
@@ -371,8 +368,7 @@ public class Player : MonoBehaviour {
         }
 
         int dice = Random.Range( 0, Player.CRITICAL_DAMAGE );
-        // This uses <, unlike the other skill rolls, so 10 percent succeeds on exactly 10 of 100
-        // rolls.
+        // 10 percent succeeds on exactly 10 of 100 rolls.
         if ( dice < pct ) {
             return true;
         }

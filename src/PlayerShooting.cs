@@ -32,8 +32,7 @@ public class PlayerShooting : MonoBehaviour {
         weaponObj = Instantiate(weaponDef.Prefab) as GameObject;
         weaponObj.transform.parent = m_weaponAttachment;
         weaponObj.transform.localPosition = Vector3.zero;
-        // An all-zero quaternion is not the identity rotation.
-        weaponObj.transform.localRotation = new Quaternion( 0.0f, 0.0f, 0.0f, 0.0f );
+        weaponObj.transform.localRotation = Quaternion.identity;
         weaponObj.transform.localScale = Vector3.one;
         
         // Set attack speeds over here
@@ -65,12 +64,15 @@ public class PlayerShooting : MonoBehaviour {
                     if ( touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled ) {
                         Ray ray = Camera.main.ScreenPointToRay(touch.position);
                         shoot(ray);
+                        
+                        // Check if dual shot is applicable
+                        if ( GameData.GetInstance().GetPlayerData().HasSkill( (int)SkillSystem.ESkillID.DoubleShotSwitch ) ) {
+                            shoot(ray,true);
+                        }
                     }
                 }
             }
             else {
-                // The double shot applies only to mouse or button input. The touch branch fires a
-                // single arrow.
                 if ( Input.GetMouseButtonDown(0) || Input.GetButton("Fire1") ) {
                     Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                     shoot(ray);

@@ -84,7 +84,7 @@ public class Projectile : SGSProjectile {
                             if ( effect is EffectPushBack && script.IsBoss() ) {
                                 continue;
                             }
-                            GameObject obj2 = PoolBoss.SpawnInPool( effect.transform, script.gameObject.transform.position, new Quaternion( 0, 0, 0, 0 ) ).gameObject;
+                            GameObject obj2 = PoolBoss.SpawnInPool( effect.transform, script.gameObject.transform.position, Quaternion.identity ).gameObject;
                             Effect script2 = obj2.GetComponent<Effect>();
                             script2.Enemy = script;
                         }

@@ -60,11 +60,11 @@ public class SpellAD : Spell
 
             if (m_effect != null)
             {
-                // The effect is spawned at the enemy's local position and then parented to it, so
-                // it follows the enemy; Effect needs the enemy reference.
-                var effect = PoolBoss.SpawnInPool(m_effect.transform, enemy.gameObject.transform.localPosition, default(Quaternion)).gameObject;
+                // The effect is spawned at the enemy's position and then parented to it, so it
+                // follows the enemy; Effect needs the enemy reference.
+                var effect = PoolBoss.SpawnInPool(m_effect.transform, enemy.gameObject.transform.position, Quaternion.identity).gameObject;
                 effect.transform.parent = enemy.gameObject.transform;
-                effect.transform.position = enemy.gameObject.transform.localPosition;
+                effect.transform.position = enemy.gameObject.transform.position;
 
                 var effectScript = effect.GetComponent<Effect>();
                 effectScript.Enemy = enemy;
@@ -126,7 +126,7 @@ public class SpellMovable : Spell
 
             if (m_effect != null)
             {
-                var effect = PoolBoss.SpawnInPool(m_effect.transform, enemy.gameObject.transform.position, default(Quaternion)).gameObject;
+                var effect = PoolBoss.SpawnInPool(m_effect.transform, enemy.gameObject.transform.position, Quaternion.identity).gameObject;
                 effect.transform.parent = enemy.gameObject.transform;
 
                 var effectScript = effect.GetComponent<Effect>();

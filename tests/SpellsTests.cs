@@ -112,7 +112,7 @@ public class SpellsTests
 			Assert.True(Shooting(game));
 			Assert.False((bool)Session.Call(slot, "IsCooldown"));
 			look = game.Run("tap GameScene_Gameplay.OnSpellSlotTouched UISpellSlot#0", "drag 640 360 900 600", "wait 0.1", "look");
-			Assert.Contains("Mana/Label: 7/45", look);
+			Assert.Contains("Mana/Label: 8/45", look);
 			Assert.Contains("HUD/SpellSlot0/NoMana: NO MANA", look);
 			game.Run("wait 10", "tap GameScene_Gameplay.OnSpellSlotTouched UISpellSlot#0");
 			Assert.Equal(0, Battle.Count(game, "SpellMarker"));
@@ -190,7 +190,7 @@ public class SpellsTests
 			Assert.Contains("TopBar/HardCurrency: 3", look);
 
 			look = game.Run("tap GameScene_Gameplay.OnSpellSlotTouched UISpellSlot#0", "drag 640 360 900 600", "wait 10", "tap UIPlayerBar.BuyMana", "wait 1", "look");
-			Assert.Contains("Mana/Label: 7/25", look);
+			Assert.Contains("Mana/Label: 8/25", look);
 			Assert.Contains("TopBar/HardCurrency: 3", look);
 			Assert.Equal(3, Session.Call(Session.Call(Battle.Data(game), "GetPlayerData"), "GetCurrency", Enum.Parse(game.Type("ECurrencyType"), "HardCurrency")));
 		}
