@@ -62,12 +62,12 @@ public class AIEnemyHealer : AIEnemy
 		// castle is too far away, we keep moving to it
 		if(Vector3.Distance(targetPos, transform.position) > m_attackDistance)
 		{
-			m_currentState = (AIState)AIStatesContainer.GetInstance().StateMove;
+			m_currentState = AIStatesContainer.GetInstance().StateMove;
 		}
 		// at the castle there is nothing to do but wait for someone to heal
 		else
 		{
-			m_currentState = (AIState)AIStatesContainer.GetInstance().StateIdle;
+			m_currentState = AIStatesContainer.GetInstance().StateIdle;
 		}
 	}
 
@@ -116,7 +116,7 @@ public class AIEnemyHealer : AIEnemy
 	{
 		base.GoToAttackState();
 
-		m_currentState = (AIState)AIStatesContainer.GetInstance().StateHeal;
+		m_currentState = AIStatesContainer.GetInstance().StateHeal;
 	}
 
 	/// <summary>

@@ -38,7 +38,7 @@ public class AIEnemyRange : AIEnemy
 				// target is too far away, we keep moving to him
 				if(Vector3.Distance(targetPos, transform.position) > m_attackDistance)
 				{
-						m_currentState = (AIState)AIStatesContainer.GetInstance().StateMove;
+						m_currentState = AIStatesContainer.GetInstance().StateMove;
 				}
 				// target is in range, we can attack
 				else
@@ -51,7 +51,7 @@ public class AIEnemyRange : AIEnemy
 						}
 						else if(m_currentState.GetState() != AIState.State.Attacking)
 						{
-								m_currentState = (AIState)AIStatesContainer.GetInstance().StateIdle;
+								m_currentState = AIStatesContainer.GetInstance().StateIdle;
 						}
 				}
 
@@ -66,7 +66,7 @@ public class AIEnemyRange : AIEnemy
     {
         base.GoToAttackState();
 
-				m_currentState = (AIState)AIStatesContainer.GetInstance().StateAttackRange;
+				m_currentState = AIStatesContainer.GetInstance().StateAttackRange;
     }
 
     public GameObject ProjectilePrefab

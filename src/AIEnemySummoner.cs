@@ -43,7 +43,7 @@ public class AIEnemySummoner : AIEnemy
 				// target is too far away, we keep moving to him
 				if(Vector3.Distance(targetPos, transform.position) > m_attackDistance)
 				{
-						m_currentState = (AIState)AIStatesContainer.GetInstance().StateMove;
+						m_currentState = AIStatesContainer.GetInstance().StateMove;
 				}
 				// target is in range, we can attack
 				else if(m_readyToAttack && m_currentState.GetState() != AIState.State.Summoning)
@@ -59,7 +59,7 @@ public class AIEnemySummoner : AIEnemy
 		{
 				base.GoToAttackState();
 				
-				m_currentState = (AIState)AIStatesContainer.GetInstance().StateSummon;
+				m_currentState = AIStatesContainer.GetInstance().StateSummon;
 		}
 
 		public void PlaySpawnEffect() {

@@ -8,7 +8,7 @@ public abstract class AIStateAttack : AIState
     {
         var anim = enemy.AnimationController;
 
-				if((int)enemy.AttackState == (int)AIEnemy.ATTACK_STATE.IDLE) {
+				if(enemy.AttackState == AIEnemy.ATTACK_STATE.IDLE) {
 						anim.PlayAttackIn();
 						enemy.AttackState = AIEnemy.ATTACK_STATE.ATTACK_IN;
 				}
@@ -28,7 +28,7 @@ public abstract class AIStateAttack : AIState
 		if(enemy.AttackState == AIEnemy.ATTACK_STATE.ATTACK_OUT) {
       if(!anim.IsAttackingOut())
       {
-          enemy.SetState((AIState)AIStatesContainer.GetInstance().StateIdle);
+          enemy.SetState(AIStatesContainer.GetInstance().StateIdle);
 									enemy.AttackState = AIEnemy.ATTACK_STATE.IDLE;
       }
 		}

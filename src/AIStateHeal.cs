@@ -20,12 +20,12 @@ public class AIStateHeal : AIStateAttack
 						// A healing target that died mid-animation sends the healer back to idle
 						// without applying the heal.
 						if(healer.TargetToHeal.CurrentHealth <= 0) {
-								enemy.SetState((AIState)AIStatesContainer.GetInstance().StateIdle);
+								enemy.SetState(AIStatesContainer.GetInstance().StateIdle);
 								enemy.AttackState = AIEnemy.ATTACK_STATE.IDLE;
 						}
 				}
 				else {  // Target to heal not here anymore, don't wait for heal animation go to idle
-						enemy.SetState((AIState)AIStatesContainer.GetInstance().StateIdle);
+						enemy.SetState(AIStatesContainer.GetInstance().StateIdle);
 						enemy.AttackState = AIEnemy.ATTACK_STATE.IDLE;
 				}
 		}

@@ -12,7 +12,7 @@ public class AIStateStuned : AIState
 		{
 				// A stun does nothing on its own; only death ends it from this state.
 				if(enemy.CurrentHealth <= 0f) {
-						enemy.SetState((AIState)AIStatesContainer.GetInstance().StateDie);
+						enemy.SetState(AIStatesContainer.GetInstance().StateDie);
 				}
 		}
 }

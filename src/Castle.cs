@@ -167,7 +167,7 @@ public class Castle : MonoBehaviour
     {
 			m_player.ApplyDamage(damage);
 			// Health as a whole percent, rounded down; for example 30 of 120 gives 25.
-			int healthPct = (int)(m_player.CurrentHealth/(float)m_player.MaxHealth*100f);
+			int healthPct = (int)(m_player.CurrentHealth/m_player.MaxHealth*100f);
 			// The medium sound plays once at each of 75, 50 and 25 percent, in that order, then
 			// the destroyed sound once at 0; other hits play the plain impact sound.
 			if((healthPct <= 75 && m_soundIndex == 0) || (healthPct <= 50 && m_soundIndex == 1) || (healthPct <= 25 && m_soundIndex == 2)) {
