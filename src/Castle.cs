@@ -99,15 +99,15 @@ public class Castle : MonoBehaviour
 
 		// The lava dyke takes precedence over the moat and reuses skill 18's slow value as well as
 		// skill 23's damage.
-		if(player.HasSkill(23)) {
+		if(player.HasSkill(SkillSystem.ID_SKILL_LAVA_DYKE)) {
 				m_lavaDyke.SetActive(true);
 				LavaDyke dyke = m_lavaDyke.GetComponent<LavaDyke>();
-				dyke.SpeedReductionPct = SkillSystem.GetSkillValue(18);
-				dyke.Damage = SkillSystem.GetSkillValue(23);
+				dyke.SpeedReductionPct = SkillSystem.GetSkillValue(SkillSystem.ID_SKILL_MOAT);
+				dyke.Damage = SkillSystem.GetSkillValue(SkillSystem.ID_SKILL_LAVA_DYKE);
 		}
-		else if(player.HasSkill(18)) {
+		else if(player.HasSkill(SkillSystem.ID_SKILL_MOAT)) {
 				m_moat.SetActive(true);
-				m_moat.GetComponent<Moat>().SpeedReductionPct = SkillSystem.GetSkillValue(18);
+				m_moat.GetComponent<Moat>().SpeedReductionPct = SkillSystem.GetSkillValue(SkillSystem.ID_SKILL_MOAT);
 				
 		}
 		
@@ -116,19 +116,19 @@ public class Castle : MonoBehaviour
 		}
 
 		// The highest castle skill owned picks the look; index 0 is the base castle.
-		if(player.HasSkill(24)) {
+		if(player.HasSkill(SkillSystem.ID_SKILL_WALL5)) {
 				m_castleLevels[4].SetActive(true);
 				m_currentCastleLevel = m_castleLevels[4];
 		}
-		else if(player.HasSkill(21)) {
+		else if(player.HasSkill(SkillSystem.ID_SKILL_WALL4)) {
 				m_castleLevels[3].SetActive(true);
 				m_currentCastleLevel = m_castleLevels[3];
 		}
-		else if(player.HasSkill(16)) {
+		else if(player.HasSkill(SkillSystem.ID_SKILL_WALL3)) {
 				m_castleLevels[2].SetActive(true);
 				m_currentCastleLevel = m_castleLevels[2];
 		}
-		else if(player.HasSkill(15)) {
+		else if(player.HasSkill(SkillSystem.ID_SKILL_WALL2)) {
 				m_castleLevels[1].SetActive(true);
 				m_currentCastleLevel = m_castleLevels[1];
 		}
@@ -139,13 +139,13 @@ public class Castle : MonoBehaviour
 
 		// Skill 38 enables the first archer but sets extra damage on every archer, so a second
 		// archer enabled by 39 gets it too.
-		if(player.HasSkill(38)) {
+		if(player.HasSkill(SkillSystem.ID_SKILL_HIRE_ARCHER)) {
 					m_archers[0].gameObject.SetActive(true);
 					for(int i = 0; i < m_archers.Length; i++) {
-							m_archers[i].SetExtraDamage(SkillSystem.GetSkillValue(38));
+							m_archers[i].SetExtraDamage(SkillSystem.GetSkillValue(SkillSystem.ID_SKILL_HIRE_ARCHER));
 					}
 		}
-		if(player.HasSkill(39)) {
+		if(player.HasSkill(SkillSystem.ID_SKILL_TWO_ARCHERS)) {
 					m_archers[1].gameObject.SetActive(true);
 		}
 		
