@@ -115,20 +115,20 @@ public class AIArcher : MonoBehaviour
 		float minDist = float.MaxValue;
 		for (int i = 0; i < enemies.Count; i++)
 		{
-			AIEnemy m = enemies[i].GetComponent<AIEnemy>();
-			if (m.IsDead)
+			AIEnemy enemy = enemies[i].GetComponent<AIEnemy>();
+			if (enemy.IsDead)
 				continue;
 
 			float dist = Mathf.Abs(enemies[i].transform.position.x - Game.GetInstance().GetCastle().transform.position.x);
 			if (dist < minDist)
 			{
 				minDist = dist;
-				nearestEnemy = m;
+				nearestEnemy = enemy;
 			}
 
 			//Save all enemies close to the castle
 			if (dist <= 4.0f)
-				enemiesInRange.Add(m);
+				enemiesInRange.Add(enemy);
 		}
 
 		minDist = float.MaxValue;

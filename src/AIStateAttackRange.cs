@@ -20,11 +20,11 @@ public class AIStateAttackRange : AIStateAttack
 				Vector3 origin = range.ProjectileOrigin.transform.position;
 				// The projectile comes from the pool, so it can be a reused object whose damage
 				// and owner must be set again.
-				Transform parEffect = PoolBoss.SpawnInPool(range.ProjectilePrefab.transform, origin, new Quaternion());
+				Transform projectileTransform = PoolBoss.SpawnInPool(range.ProjectilePrefab.transform, origin, new Quaternion());
 				// Faces the projectile toward negative x, the direction enemies walk.
-				parEffect.transform.LookAt(origin + Vector3.left);
+				projectileTransform.transform.LookAt(origin + Vector3.left);
 
-				Projectile projectile = parEffect.GetComponent<Projectile>();
+				Projectile projectile = projectileTransform.GetComponent<Projectile>();
 				if(projectile != null) {
 						// Projectiles without a Projectile component fly with no damage or owner
 						// set.
