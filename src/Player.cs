@@ -196,8 +196,8 @@ public class Player : MonoBehaviour {
         GameDataPlayer player = GameData.GetInstance().GetPlayerData();
         
         // Check if we can penetrate the arrow
-        if ( player.HasSkill( (int)SkillSystem.ESkillID.DoubleArrowChance ) ) {
-            float pct = SkillSystem.GetSkillValue( (int)SkillSystem.ESkillID.DoubleArrowChance );
+        if ( player.HasSkill( SkillSystem.ID_SKILL_PENETRATION ) ) {
+            float pct = SkillSystem.GetSkillValue( SkillSystem.ID_SKILL_PENETRATION );
             // The roll is 0 to 99, so a 10 percent value succeeds on 10 of 100 rolls.
             int dice = Random.Range( 0, Player.CRITICAL_DAMAGE );
             if ( dice < pct ) {
@@ -210,8 +210,8 @@ public class Player : MonoBehaviour {
     
     public bool IsSingleShot() {
         GameDataPlayer player = GameData.GetInstance().GetPlayerData();
-        if ( player.HasSkill( (int)SkillSystem.ESkillID.SingleShotSwitch ) ) {
-            float pct = SkillSystem.GetSkillValue( (int)SkillSystem.ESkillID.SingleShotSwitch );
+        if ( player.HasSkill( SkillSystem.ID_SKILL_SINGLE_SHOT ) ) {
+            float pct = SkillSystem.GetSkillValue( SkillSystem.ID_SKILL_SINGLE_SHOT );
             int dice = Random.Range( 0, Player.CRITICAL_DAMAGE );
             if ( dice < pct ) {
                 return true;
@@ -223,8 +223,8 @@ public class Player : MonoBehaviour {
     
     public bool IsArrowStun() {
         GameDataPlayer player = GameData.GetInstance().GetPlayerData();
-        if ( player.HasSkill( (int)SkillSystem.ESkillID.RangeCertaintyUpgrade ) ) {
-            float pct = SkillSystem.GetSkillValue( (int)SkillSystem.ESkillID.RangeCertaintyUpgrade );
+        if ( player.HasSkill( SkillSystem.ID_SKILL_STUNNING_ARROW ) ) {
+            float pct = SkillSystem.GetSkillValue( SkillSystem.ID_SKILL_STUNNING_ARROW );
             int dice = Random.Range( 0, Player.CRITICAL_DAMAGE );
             if ( dice < pct ) {
                 return true;
@@ -244,24 +244,24 @@ public class Player : MonoBehaviour {
             return baseHealth;
         }
         
-        if ( player.HasSkill( (int)SkillSystem.ESkillID.BasicSurvivalUpgrade ) ) {
-            baseHealth += SkillSystem.GetSkillUpgradeValue( (int)SkillSystem.ESkillID.BasicSurvivalUpgrade );
+        if ( player.HasSkill( SkillSystem.ID_SKILL_WALL1 ) ) {
+            baseHealth += SkillSystem.GetSkillUpgradeValue( SkillSystem.ID_SKILL_WALL1 );
         }
         
-        if ( player.HasSkill( (int)SkillSystem.ESkillID.VitalityUpgrade ) ) {
-            baseHealth += SkillSystem.GetSkillUpgradeValue( (int)SkillSystem.ESkillID.VitalityUpgrade );
+        if ( player.HasSkill( SkillSystem.ID_SKILL_WALL2 ) ) {
+            baseHealth += SkillSystem.GetSkillUpgradeValue( SkillSystem.ID_SKILL_WALL2 );
         }
 
-        if ( player.HasSkill( (int)SkillSystem.ESkillID.BasicSurvivalMaxIncrease ) ) {
-            baseHealth += SkillSystem.GetSkillUpgradeValue( (int)SkillSystem.ESkillID.BasicSurvivalMaxIncrease );
+        if ( player.HasSkill( SkillSystem.ID_SKILL_WALL3 ) ) {
+            baseHealth += SkillSystem.GetSkillUpgradeValue( SkillSystem.ID_SKILL_WALL3 );
         }
         
-        if ( player.HasSkill( (int)SkillSystem.ESkillID.ExceedingVitality ) ) {
-            baseHealth += SkillSystem.GetSkillUpgradeValue( (int)SkillSystem.ESkillID.ExceedingVitality) ;
+        if ( player.HasSkill( SkillSystem.ID_SKILL_WALL4 ) ) {
+            baseHealth += SkillSystem.GetSkillUpgradeValue( SkillSystem.ID_SKILL_WALL4) ;
         }
         
-        if ( player.HasSkill( (int)SkillSystem.ESkillID.ExceedingSurvivalMaster ) ) {
-            baseHealth += SkillSystem.GetSkillUpgradeValue( (int)SkillSystem.ESkillID.ExceedingSurvivalMaster );
+        if ( player.HasSkill( SkillSystem.ID_SKILL_WALL5 ) ) {
+            baseHealth += SkillSystem.GetSkillUpgradeValue( SkillSystem.ID_SKILL_WALL5 );
         }
         
         WeaponDef weapon = GameData.GetInstance().GetInventory().GetEquippedWeapon();
@@ -282,8 +282,8 @@ public class Player : MonoBehaviour {
             return 0;
         }
         
-        if ( player.HasSkill( (int)SkillSystem.ESkillID.BasicManaUpgrade ) ) {
-            baseMana += SkillSystem.GetSkillUpgradeValue( (int)SkillSystem.ESkillID.BasicManaUpgrade );
+        if ( player.HasSkill( SkillSystem.ID_SKILL_MANA ) ) {
+            baseMana += SkillSystem.GetSkillUpgradeValue( SkillSystem.ID_SKILL_MANA );
         }
         
         WeaponDef weapon = GameData.GetInstance().GetInventory().GetEquippedWeapon();
@@ -314,8 +314,8 @@ public class Player : MonoBehaviour {
         // high levels plus the skill percent can reach 0 or less, which gives a tick every frame.
         time -= (player.GetLevel() * Player.MANA_REGEN_INCREASE_PER_LEVEL);
         
-        if ( player.HasSkill( (int)SkillSystem.ESkillID.ConcentrationMasterUpgrade ) ) {
-            float pct = SkillSystem.GetSkillValue( (int)SkillSystem.ESkillID.ConcentrationMasterUpgrade );
+        if ( player.HasSkill( SkillSystem.ID_SKILL_MANA_REGENERATION ) ) {
+            float pct = SkillSystem.GetSkillValue( SkillSystem.ID_SKILL_MANA_REGENERATION );
             float rate = ( pct * baseTime ) / 100.0f;
             time -= rate;
         }
@@ -327,8 +327,8 @@ public class Player : MonoBehaviour {
         GameDataPlayer player = GameData.GetInstance().GetPlayerData();
         float pct = 0.0f;
         
-        if ( player.HasSkill( (int)SkillSystem.ESkillID.ExceedingConcentration) ) {
-            pct += SkillSystem.GetSkillValue( (int)SkillSystem.ESkillID.ExceedingConcentration );
+        if ( player.HasSkill( SkillSystem.ID_SKILL_IMPROVED_FORMULA) ) {
+            pct += SkillSystem.GetSkillValue( SkillSystem.ID_SKILL_IMPROVED_FORMULA );
         }
         
         float reduction = ( pct * baseManaCost ) / 100.0f;
@@ -339,8 +339,8 @@ public class Player : MonoBehaviour {
         GameDataPlayer player = GameData.GetInstance().GetPlayerData();
         float pct = 0.0f;
         
-        if ( player.HasSkill( (int)SkillSystem.ESkillID.BasicSurvivalReduceDamage ) ) {
-            pct += SkillSystem.GetSkillValue( (int)SkillSystem.ESkillID.BasicSurvivalReduceDamage );
+        if ( player.HasSkill( SkillSystem.ID_SKILL_DAMAGE_REDUCTION ) ) {
+            pct += SkillSystem.GetSkillValue( SkillSystem.ID_SKILL_DAMAGE_REDUCTION );
         }
         
         Inventory inventory = GameData.GetInstance().GetInventory();
@@ -357,8 +357,8 @@ public class Player : MonoBehaviour {
         GameDataPlayer player = GameData.GetInstance().GetPlayerData();
         float pct = 0.0f;
         
-        if ( player.HasSkill( (int)SkillSystem.ESkillID.BasicCircumspection ) ) {
-            pct += SkillSystem.GetSkillValue( (int)SkillSystem.ESkillID.BasicCircumspection );
+        if ( player.HasSkill( SkillSystem.ID_SKILL_DEFLECTION ) ) {
+            pct += SkillSystem.GetSkillValue( SkillSystem.ID_SKILL_DEFLECTION );
         }
         
         Inventory inventory = GameData.GetInstance().GetInventory();
@@ -380,8 +380,8 @@ public class Player : MonoBehaviour {
         GameData gameData = GameData.GetInstance();
         GameDataPlayer player = gameData.GetPlayerData();
         float pct = 0.0f;
-        if ( player.HasSkill( (int)SkillSystem.ESkillID.FocusGauge ) ) {
-            pct += SkillSystem.GetSkillValue( (int)SkillSystem.ESkillID.FocusGauge );
+        if ( player.HasSkill( SkillSystem.ID_SKILL_CRITICAL_SHOT ) ) {
+            pct += SkillSystem.GetSkillValue( SkillSystem.ID_SKILL_CRITICAL_SHOT );
         }
         
         Inventory inventory = gameData.GetInventory();
@@ -402,8 +402,8 @@ public class Player : MonoBehaviour {
         GameData gameData = GameData.GetInstance();
         GameDataPlayer player = gameData.GetPlayerData();
         float pct = Player.CRITICAL_DAMAGE;
-        if ( player.HasSkill( (int)SkillSystem.ESkillID.CriticalDamageUpgrade ) ) {
-            pct += SkillSystem.GetSkillUpgradeValue( (int)SkillSystem.ESkillID.CriticalDamageUpgrade );
+        if ( player.HasSkill( SkillSystem.ID_SKILL_CRITICAL_POWER ) ) {
+            pct += SkillSystem.GetSkillUpgradeValue( SkillSystem.ID_SKILL_CRITICAL_POWER );
         }
         
         Inventory inventory = GameData.GetInstance().GetInventory();
@@ -424,8 +424,8 @@ public class Player : MonoBehaviour {
             return 0;
         }
         
-        if ( player.HasSkill( (int)SkillSystem.ESkillID.BasicSpeedUpgrade ) ) {
-            float pct = SkillSystem.GetSkillValue( (int)SkillSystem.ESkillID.BasicSpeedUpgrade );
+        if ( player.HasSkill( SkillSystem.ID_SKILL_HASTE ) ) {
+            float pct = SkillSystem.GetSkillValue( SkillSystem.ID_SKILL_HASTE );
             // Example: 20 percent raises 1.5 to 1.8. The value sets animation speed in
             // PlayerShooting.
             baseSpeed += ( pct * baseSpeed ) / 100.0f;

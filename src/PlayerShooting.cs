@@ -66,7 +66,7 @@ public class PlayerShooting : MonoBehaviour {
                         shoot(ray);
                         
                         // Check if dual shot is applicable
-                        if ( GameData.GetInstance().GetPlayerData().HasSkill( (int)SkillSystem.ESkillID.DoubleShotSwitch ) ) {
+                        if ( GameData.GetInstance().GetPlayerData().HasSkill( SkillSystem.ID_SKILL_TWO_ARROWS ) ) {
                             shoot(ray,true);
                         }
                     }
@@ -81,7 +81,7 @@ public class PlayerShooting : MonoBehaviour {
                     GameDataPlayer player = gameData.GetPlayerData();
                     
                     // Check if dual shot is applicable
-                    if ( player.HasSkill( (int)SkillSystem.ESkillID.DoubleShotSwitch ) ) {
+                    if ( player.HasSkill( SkillSystem.ID_SKILL_TWO_ARROWS ) ) {
                         shoot(ray,true);
                     }
                 }
@@ -144,7 +144,7 @@ public class PlayerShooting : MonoBehaviour {
                 // effects are left out.
                 if ( m_player.IsSingleShot() ) {
                     // If we have single shot we will ignore posion effect of the weapon
-                    SkillDef skillDef = gameData.GetAssetsData().GetSkillAssetByID((int)SkillSystem.ESkillID.SingleShotSwitch);
+                    SkillDef skillDef = gameData.GetAssetsData().GetSkillAssetByID(SkillSystem.ID_SKILL_SINGLE_SHOT);
                     projScript.AddEffect( skillDef.Effect.GetComponent<Effect>() );
                 }
                 else {
@@ -156,17 +156,17 @@ public class PlayerShooting : MonoBehaviour {
                     
                     // Attach Stun skill
                     if( m_player.IsArrowStun() ) {
-                        SkillDef skillDef = gameData.GetAssetsData().GetSkillAssetByID((int)SkillSystem.ESkillID.RangeCertaintyUpgrade);
+                        SkillDef skillDef = gameData.GetAssetsData().GetSkillAssetByID(SkillSystem.ID_SKILL_STUNNING_ARROW);
                         projScript.AddEffect( skillDef.Effect.GetComponent<Effect>() );
                     }
                     
                     // Attach Pushback skill
-                    if ( player.HasSkill( (int)SkillSystem.ESkillID.ArrowPushBack ) ) {
-                        SkillDef skillDef = gameData.GetAssetsData().GetSkillAssetByID((int)SkillSystem.ESkillID.ArrowPushBack);
+                    if ( player.HasSkill( SkillSystem.ID_SKILL_REPEAL ) ) {
+                        SkillDef skillDef = gameData.GetAssetsData().GetSkillAssetByID(SkillSystem.ID_SKILL_REPEAL);
                         EffectPushBack script = skillDef.Effect.GetComponent<Effect>() as EffectPushBack;
                         // This changes a shared asset's component, so every later lookup of the
                         // asset sees this Force.
-                        script.Force = SkillSystem.GetSkillValue( (int)SkillSystem.ESkillID.ArrowPushBack );
+                        script.Force = SkillSystem.GetSkillValue( SkillSystem.ID_SKILL_REPEAL );
                         projScript.AddEffect( script );
                     }
                 }
