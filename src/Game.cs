@@ -132,14 +132,14 @@ public class Game : MonoBehaviour
 			return;
 		}
 
-		// Skill 17 upgrades the mine spawner. Its damage is written to the shared mine prefab, so
+		// The trap mines skill upgrades the mine spawner. Its damage is written to the shared mine prefab, so
 		// every later mine spawned from it has this value.
-		if(playerData.HasSkill(17))
+		if(playerData.HasSkill(SkillSystem.ID_SKILL_TRAP_MINES))
 		{
 			m_mineSpawner.MinesPerSpawn = 2;
 			m_mineSpawner.MaxMines = 20;
 			m_mineSpawner.SpawnTime = 13.0f;
-			m_mineSpawner.GetMinePrefab().Damage = SkillSystem.GetSkillValue(17);
+			m_mineSpawner.GetMinePrefab().Damage = SkillSystem.GetSkillValue(SkillSystem.ID_SKILL_TRAP_MINES);
 		}
 
 		// This is the starting target only; OnEnemySummoned raises it for each summoned unit.
