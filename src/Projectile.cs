@@ -46,23 +46,23 @@ public class Projectile : SGSProjectile {
             // physics.
             Vector3 projPos = Camera.main.WorldToScreenPoint(transform.position);
             for ( int i = 0; i < enemies.Count; ++i ) {
-                GameObject obj = enemies[i];
-                if ( obj == null || !obj.collider.enabled ) {
+                GameObject enemyObject = enemies[i];
+                if ( enemyObject == null || !enemyObject.collider.enabled ) {
                     continue;
                 }
                 
-                AIEnemy script = obj.GetComponent<AIEnemy>();
-                if ( script == null || script.Bounds2D == null ) {
+                AIEnemy enemy = enemyObject.GetComponent<AIEnemy>();
+                if ( enemy == null || enemy.Bounds2D == null ) {
                     continue;
                 }
 
-                if ( script.Bounds2D.Contains(projPos) ) {
+                if ( enemy.Bounds2D.Contains(projPos) ) {
                     if ( m_hitEnemy == null ) {
                         // Store as first object pierced, this is used for extended penetration, where projectile
                         // will start to lose penetration every time it hits a new enemy.
-                        m_hitEnemy = script;
+                        m_hitEnemy = enemy;
                     }
-                    else if ( m_hitEnemy == script ) {
+                    else if ( m_hitEnemy == enemy ) {
                         // If we've already hit this enemy, skip it. This is a failsafe to ensure the same enemy
                         // is not hit twice.
                         continue;
@@ -74,19 +74,19 @@ public class Projectile : SGSProjectile {
                     
                     // Apply damage with is based on weapon stats
                     GameDataPlayer player = gameData.GetPlayerData();
-                    script.ApplyDamage( m_damage, true );
+                    enemy.ApplyDamage( m_damage, true );
                     
                     // Check if enemy is dead
-                    if ( !script.IsDead && script.CurrentHealth > 0.0f && m_effects != null && m_effects.Count > 0 ) {
+                    if ( !enemy.IsDead && enemy.CurrentHealth > 0.0f && m_effects != null && m_effects.Count > 0 ) {
                         // Apply bad effects here
                         while( m_effects.Count > 0 ) {
                             Effect effect = m_effects.Pop();
-                            if ( effect is EffectPushBack && script.IsBoss() ) {
+                            if ( effect is EffectPushBack && enemy.IsBoss() ) {
                                 continue;
                             }
-                            GameObject obj2 = PoolBoss.SpawnInPool( effect.transform, script.gameObject.transform.position, Quaternion.identity ).gameObject;
-                            Effect script2 = obj2.GetComponent<Effect>();
-                            script2.Enemy = script;
+                            GameObject effectObject = PoolBoss.SpawnInPool( effect.transform, enemy.gameObject.transform.position, Quaternion.identity ).gameObject;
+                            Effect effectScript = effectObject.GetComponent<Effect>();
+                            effectScript.Enemy = enemy;
                         }
                     }
                     
@@ -102,10 +102,10 @@ public class Projectile : SGSProjectile {
         }
         else if ( m_ownerTag.Equals( ThreeDefenders.TAG.ENEMY ) ) {
             // Enemy Collision - Check if we hit <Player>
-            GameObject player = Game.GetInstance().GetCastle().gameObject;
+            GameObject castle = Game.GetInstance().GetCastle().gameObject;
             // Enemy projectiles check against the castle's collider, and the player takes the
             // damage.
-            if ( collider.bounds.Intersects(player.collider.bounds) ) {
+            if ( collider.bounds.Intersects(castle.collider.bounds) ) {
                 Game.GetInstance().GetPlayer().ApplyDamage( m_damage );
                 PoolBoss.Despawn( transform );
             }
