@@ -20,11 +20,11 @@ public class LevelDef : ScriptableObject
 
 		public string[] GetUnlockLevels() {
 				// Returns a copy, so callers can't change the asset's array.
-				string[] range = new string[m_unlockLevels.Length];
+				string[] unlockLevels = new string[m_unlockLevels.Length];
 				for(int i = 0; i < m_unlockLevels.Length; i++) {
-						range[i] = m_unlockLevels[i];
+						unlockLevels[i] = m_unlockLevels[i];
 				}
-				return range;
+				return unlockLevels;
 		}
 
 		public string GetID() {

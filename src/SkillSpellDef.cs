@@ -25,15 +25,15 @@ public class SkillSpellDef : SkillDef
 		/// </summary>
 		public override float GetBaseUpgradeValue(int level)
 		{
-				int val = 0;
+				int index = 0;
 				// loop to find which value to use
 				for(int i = 0; i < m_upgradeValues.Length; i++) {
 						if(level >= m_upgradeValues[i].m_level) {
-								val = i;
+								index = i;
 						}
 				}
 				// Throws when the upgrade list is empty.
-				return m_upgradeValues[val].m_value;
+				return m_upgradeValues[index].m_value;
 		}
 
 		public override bool IsSpell() {
