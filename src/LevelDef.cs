@@ -42,7 +42,7 @@ public class LevelDef : ScriptableObject
 
 		public Wave[] GetWaves() {
 				// Makes a new array, but the Wave items inside are the same objects.
-				Wave[] waves = new Wave[m_waves.Length];;
+				Wave[] waves = new Wave[m_waves.Length];
 				for (int i = 0; i < waves.Length; i++) {
 						waves [i] = m_waves [i];
 				}
