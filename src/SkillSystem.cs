@@ -101,14 +101,14 @@ public class SkillSystem
     /// </summary>
     public static void Initialise()
     {
-        var answer = 0;
+        var total = 0;
         var experience = 0;
         for (int i = 1; i <= m_nextLevelExperience.Length; i++)
         {
             // Running total of floor(i + 160 * 2^(i/7)); level 1 adds floor(1 + 160 * 2^(1/7)) =
             // 175, and the stored value is a quarter of the total, so 43.
-            answer += (int)Mathf.Floor((float)i + (160.0f * Mathf.Pow(2.0f, (float)i / 7.0f)));
-            experience = (int)Mathf.Floor(answer / 4);
+            total += (int)Mathf.Floor((float)i + (160.0f * Mathf.Pow(2.0f, (float)i / 7.0f)));
+            experience = (int)Mathf.Floor(total / 4);
             m_nextLevelExperience[i - 1] = experience;
         }
     }
