@@ -81,29 +81,10 @@ public class SkillSystem
     public const int ID_SKILL_TWO_ARCHERS = 39;
 
     /// <summary>
-    /// Names used by Player and PlayerShooting for the skill IDs above; each value is the ID of
-    /// the matching skill asset. BasicDamageUpgrade has no skill, so no asset uses its value.
+    /// BasicDamageUpgrade, which Player checks, has no skill, so no asset uses its value.
     /// </summary>
     public enum ESkillID
     {
-        FocusGauge = ID_SKILL_CRITICAL_SHOT,
-        CriticalDamageUpgrade = ID_SKILL_CRITICAL_POWER,
-        ArrowPushBack = ID_SKILL_REPEAL,
-        BasicSpeedUpgrade = ID_SKILL_HASTE,
-        RangeCertaintyUpgrade = ID_SKILL_STUNNING_ARROW,
-        DoubleArrowChance = ID_SKILL_PENETRATION,
-        DoubleShotSwitch = ID_SKILL_TWO_ARROWS,
-        SingleShotSwitch = ID_SKILL_SINGLE_SHOT,
-        BasicCircumspection = ID_SKILL_DEFLECTION,
-        BasicSurvivalReduceDamage = ID_SKILL_DAMAGE_REDUCTION,
-        BasicManaUpgrade = ID_SKILL_MANA,
-        ConcentrationMasterUpgrade = ID_SKILL_MANA_REGENERATION,
-        ExceedingConcentration = ID_SKILL_IMPROVED_FORMULA,
-        BasicSurvivalUpgrade = ID_SKILL_WALL1,
-        VitalityUpgrade = ID_SKILL_WALL2,
-        BasicSurvivalMaxIncrease = ID_SKILL_WALL3,
-        ExceedingVitality = ID_SKILL_WALL4,
-        ExceedingSurvivalMaster = ID_SKILL_WALL5,
         BasicDamageUpgrade = -1
     }
 
@@ -120,14 +101,14 @@ public class SkillSystem
     /// </summary>
     public static void Initialise()
     {
-        var answer = 0;
+        var total = 0;
         var experience = 0;
         for (int i = 1; i <= m_nextLevelExperience.Length; i++)
         {
             // Running total of floor(i + 160 * 2^(i/7)); level 1 adds floor(1 + 160 * 2^(1/7)) =
             // 175, and the stored value is a quarter of the total, so 43.
-            answer += (int)Mathf.Floor((float)i + (160.0f * Mathf.Pow(2.0f, (float)i / 7.0f)));
-            experience = (int)Mathf.Floor(answer / 4);
+            total += (int)Mathf.Floor((float)i + (160.0f * Mathf.Pow(2.0f, (float)i / 7.0f)));
+            experience = (int)Mathf.Floor(total / 4);
             m_nextLevelExperience[i - 1] = experience;
         }
     }
