@@ -138,9 +138,9 @@ public class GameDataPlayer
     {
         float multiplier = 1.0f;
         float rewardAmount = 0.0f;
-        if (HasSkill(4))
+        if (HasSkill(SkillSystem.ID_SKILL_TRANSMUTATION))
         {
-            rewardAmount += SkillSystem.GetSkillValue(4);
+            rewardAmount += SkillSystem.GetSkillValue(SkillSystem.ID_SKILL_TRANSMUTATION);
         }
         if (GameData.GetInstance().HasPremiumKey() == true)
         {
@@ -159,9 +159,9 @@ public class GameDataPlayer
     {
         float multiplier = 1.0f;
         float rewardAmount = 0.0f;
-        if (HasSkill(2))
+        if (HasSkill(SkillSystem.ID_SKILL_GOLD_HUNTER))
         {
-            rewardAmount += SkillSystem.GetSkillValue(2);
+            rewardAmount += SkillSystem.GetSkillValue(SkillSystem.ID_SKILL_GOLD_HUNTER);
         }
         if (GameData.GetInstance().HasPremiumKey() == true)
         {
@@ -275,46 +275,46 @@ public class GameDataPlayer
         switch (slot)
         {
             case 0:
-                if (HasSkill(35))
+                if (HasSkill(SkillSystem.ID_SKILL_SPELL_EXPLOSION3))
                 {
-                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(35);
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(SkillSystem.ID_SKILL_SPELL_EXPLOSION3);
                 }
-                else if (HasSkill(32))
+                else if (HasSkill(SkillSystem.ID_SKILL_SPELL_EXPLOSION2))
                 {
-                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(32);
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(SkillSystem.ID_SKILL_SPELL_EXPLOSION2);
                 }
-                else if (HasSkill(26))
+                else if (HasSkill(SkillSystem.ID_SKILL_SPELL_EXPLOSION1))
                 {
-                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(26);
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(SkillSystem.ID_SKILL_SPELL_EXPLOSION1);
                 }
                 break;
 
             case 1:
-                if (HasSkill(36))
+                if (HasSkill(SkillSystem.ID_SKILL_SPELL_LIGHTING_STRIKE3))
                 {
-                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(36);
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(SkillSystem.ID_SKILL_SPELL_LIGHTING_STRIKE3);
                 }
-                else if (HasSkill(33))
+                else if (HasSkill(SkillSystem.ID_SKILL_SPELL_LIGHTING_STRIKE2))
                 {
-                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(33);
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(SkillSystem.ID_SKILL_SPELL_LIGHTING_STRIKE2);
                 }
-                else if (HasSkill(29))
+                else if (HasSkill(SkillSystem.ID_SKILL_SPELL_LIGHTING_STRIKE1))
                 {
-                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(29);
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(SkillSystem.ID_SKILL_SPELL_LIGHTING_STRIKE1);
                 }
                 break;
             case 2:
-                if (HasSkill(37))
+                if (HasSkill(SkillSystem.ID_SKILL_SPELL_TORNADO3))
                 {
-                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(37);
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(SkillSystem.ID_SKILL_SPELL_TORNADO3);
                 }
-                else if (HasSkill(34))
+                else if (HasSkill(SkillSystem.ID_SKILL_SPELL_TORNADO2))
                 {
-                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(34);
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(SkillSystem.ID_SKILL_SPELL_TORNADO2);
                 }
-                else if (HasSkill(30))
+                else if (HasSkill(SkillSystem.ID_SKILL_SPELL_TORNADO1))
                 {
-                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(30);
+                    return GameData.GetInstance().GetAssetsData().GetSkillAssetByID(SkillSystem.ID_SKILL_SPELL_TORNADO1);
                 }
                 break;
         }
