@@ -44,7 +44,7 @@ public class GameDataLevel
     public GameDataLevel()
     {
         Dictionary<string, int> levelWaves = new Dictionary<string, int>();
-        levelWaves.Add(GameDataLevel.FIRST_LEVEL_ID, 1);
+        levelWaves.Add(GameDataLevel.FIRST_LEVEL_ID, LEVEL_UNLOCKED);
         levelWaves.Add("S1F2", 0);
         levelWaves.Add("S1F3", 0);
         levelWaves.Add("S1F4A", 0);
@@ -128,7 +128,7 @@ public class GameDataLevel
         levelWaves.Add("S6I10", 0);
         levelWaves.Add("S6I11", 0);
         this.m_levelWave = levelWaves;
-        this.m_currentWorld = "Scene_Forest";
+        this.m_currentWorld = WORLD_FOREST;
     }
 
     public void Load(GameDataSaveLevel saveData)
