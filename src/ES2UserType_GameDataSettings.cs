@@ -17,13 +17,12 @@ public class ES2UserType_GameDataSettings : ES2Type
 	{
 		// Object initializer assignments run in the listed order, so this order must match Write:
 		// two floats, then two bools.
-		var data = new GameDataSettings
+		return new GameDataSettings
 		{
 			MusicVolume = reader.Read<float>(),
 			SFXVolume = reader.Read<float>(),
 			IsMusicMuted = reader.Read<bool>(),
 			IsSfxMuted = reader.Read<bool>()
 		};
-		return data;
 	}
 }

@@ -44,8 +44,7 @@ public class Inventory
         if (m_weaponIDs.Contains(id))
         {
             GameDataAssets data = GameData.GetInstance().GetAssetsData();
-            WeaponDef asset = data.GetWeaponAsset(id);
-            m_equippedWeapon = asset;
+            m_equippedWeapon = data.GetWeaponAsset(id);
         }
     }
 

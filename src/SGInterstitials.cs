@@ -134,9 +134,8 @@ public class SGInterstitials : MonoBehaviour {
 
     public bool IsAvailable()
     {
-        bool available = false;
         // Asks the SDK on every call; no readiness state is kept here.
-        available = Supersonic.Agent.isInterstitialReady();
+        bool available = Supersonic.Agent.isInterstitialReady();
         SGDebug.Log( "SGInterstitials:IsAvailable: " + available );
         return available;
     }

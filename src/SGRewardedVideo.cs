@@ -129,8 +129,7 @@ public class SGRewardedVideo : MonoBehaviour
 
     public bool IsAvailable()
     {
-        bool available = false;
-        available = Supersonic.Agent.isRewardedVideoAvailable();
+        bool available = Supersonic.Agent.isRewardedVideoAvailable();
         // Reports unavailable when offline, even if the SDK says a video is ready.
         if ( Application.internetReachability == NetworkReachability.NotReachable )
         {
