@@ -144,7 +144,7 @@ public class GameDataPlayer
         }
         if (GameData.GetInstance().HasPremiumKey() == true)
         {
-            rewardAmount += 20f;
+            rewardAmount += GameData.PREMIUM_KEY_HARD_CURRENCY_BOOST;
         }
 
         if (rewardAmount != 0.0f)
@@ -165,7 +165,7 @@ public class GameDataPlayer
         }
         if (GameData.GetInstance().HasPremiumKey() == true)
         {
-            rewardAmount += 20f;
+            rewardAmount += GameData.PREMIUM_KEY_SOFT_CURRENCY_BOOST;
         }
          
         if (rewardAmount != 0.0f)
@@ -182,7 +182,7 @@ public class GameDataPlayer
         float rewardAmount = 0.0f;
         if (GameData.GetInstance().HasPremiumKey() == true)
         {
-            rewardAmount += 20f;
+            rewardAmount += GameData.PREMIUM_KEY_XP_BOOST;
         }
          
 
