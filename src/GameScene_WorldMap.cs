@@ -57,11 +57,11 @@ public class GameScene_WorldMap : GameScene
 		// level.
 		for (int cnt2 = 0; cnt2 < m_fow.Length; cnt2++)
 		{
-			var list = m_fow[cnt2];
+			var fogGroup = m_fow[cnt2];
 			
-			for (int cnt1 = 0; cnt1 < list.transform.childCount; cnt1++) 
+			for (int cnt1 = 0; cnt1 < fogGroup.transform.childCount; cnt1++) 
 			{
-				list.transform.GetChild(cnt1).gameObject.SetActive(true);
+				fogGroup.transform.GetChild(cnt1).gameObject.SetActive(true);
 			}
 		}
        

@@ -167,12 +167,12 @@ public class Popup_LevelResults : Popup
 
 		m_attempts++;
 
-		LevelDef sceneNameToLoad = Game.GetInstance().GetSelectedLevelDef();
+		LevelDef levelDef = Game.GetInstance().GetSelectedLevelDef();
 
 		AwardPlayer();
 
 		Game.GetInstance().OnRestart();
-		GameSceneManager.GetInstance().RestartGameplayScene(sceneNameToLoad);
+		GameSceneManager.GetInstance().RestartGameplayScene(levelDef);
 
 		Close();
 	}

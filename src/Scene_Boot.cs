@@ -79,8 +79,8 @@ public class Scene_Boot : SGScene
 		}
 
 		// Reset everything
-		var anim						= m_logo.GetComponent<UISprite>();
-		anim.alpha						= 0.0f;
+		var sprite						= m_logo.GetComponent<UISprite>();
+		sprite.alpha					= 0.0f;
 		m_logo.SetActive(false);
 
 		// Hide

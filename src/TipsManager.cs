@@ -99,9 +99,9 @@ public class TipsManager : MonoBehaviour
     private bool IsTipValid(Tip tip)
     {
 
-        var playerData = GameData.GetInstance().GetLevelData();
+        var levelData = GameData.GetInstance().GetLevelData();
         // Without level data no tip counts as valid.
-        if (playerData == null)
+        if (levelData == null)
         {
             return false;
         }
@@ -111,7 +111,7 @@ public class TipsManager : MonoBehaviour
         if (!string.IsNullOrEmpty(tip.InvalidAt)) {
             var invalids = new string[] { tip.InvalidAt, tip.InvalidAt + "A", tip.InvalidAt + "B", tip.InvalidAt + "C" };
             for (int i = 0; i < invalids.Length; i++) {
-                if (playerData.IsLevelUnlocked(invalids[i])) {
+                if (levelData.IsLevelUnlocked(invalids[i])) {
                     return false;
                 }
             }
@@ -127,7 +127,7 @@ public class TipsManager : MonoBehaviour
             var valids = new string[] { tip.ValidAt, tip.ValidAt + "A", tip.ValidAt + "B", tip.ValidAt + "C" };
 
             for (int i = 0; i < valids.Length; i++) {
-                if (playerData.IsLevelUnlocked(valids[i])) {
+                if (levelData.IsLevelUnlocked(valids[i])) {
                     valid = true;
                     break;
                 }
