@@ -36,8 +36,6 @@ public class GateToNextRegion : MonoBehaviour
 			return;
 		}
 		
-		GameData gameData = GameData.GetInstance();
-		
 		if (m_isEnabled == true)
 		{ 
 			s_messageEnterMap = m_messageEnterMap;
@@ -56,8 +54,6 @@ public class GateToNextRegion : MonoBehaviour
 	
 	private void DisplayGoToNextRegionInfo()
 	{
-		GameData gameData = GameData.GetInstance();
-		
 		Popup_Base.Title = "GUARDIAN OF THRESHOLD";
 		Popup_Base.Message = s_messageEnterMap;
 		Popup_Base.OnClickPositive = GoToNextMap;

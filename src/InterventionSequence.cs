@@ -87,7 +87,6 @@ public class InterventionSequence
 		GameDataLevel levelData = GameData.GetInstance().GetLevelData();
 
 		string unlockAtMission = m_definition.GetUnlockAtMission();
-		bool result = true;
 
 		if (string.IsNullOrEmpty(unlockAtMission) == false)
 		{
