@@ -98,8 +98,8 @@ public class Popup_LevelResults : Popup
 		// Apply level and skill bonuses to earned exp
 		m_levelResult.EarnedExperience = RewardsSystem.GetXPReward(m_levelResult.EarnedExperience);
 
-		float currExp = (float)m_levelResult.CurrentExperience;
-		float nextLevelExp = (float)SkillSystem.GetNextLevelExperience(m_levelResult.CurrentPlayerLevel);
+		float currExp = m_levelResult.CurrentExperience;
+		float nextLevelExp = SkillSystem.GetNextLevelExperience(m_levelResult.CurrentPlayerLevel);
 
 		float barValue = currExp / nextLevelExp;
 
