@@ -79,12 +79,12 @@ public class Popup_PauseMenu : Popup_Settings
 		GameDataPlayer gameDataPlayer = GameData.GetInstance().GetPlayerData();
 		GameDataLevelResult gameDataLevelResult = GameData.GetInstance().GetLevelResultData();
 		
-		bool hasCurrencyBonus = gameDataPlayer.HasSkill(2);
+		bool hasCurrencyBonus = gameDataPlayer.HasSkill(SkillSystem.ID_SKILL_GOLD_HUNTER);
 		int enemySoftCurr = enemy.SoftCurrencyReward;
 		
 		if( hasCurrencyBonus )
 		{
-			float currencyBonus = SkillSystem.GetSkillValue(2);
+			float currencyBonus = SkillSystem.GetSkillValue(SkillSystem.ID_SKILL_GOLD_HUNTER);
 			enemySoftCurr += (int)((enemySoftCurr * currencyBonus) / 100f);
 		}
 		
