@@ -54,15 +54,15 @@ public class UIScreen_ShopSkills : UIScreen
 		InterventionManager im = InterventionManager.GetInstance ();
 		// Only the first missing skill in this chain has its dialog sequence reset, so a single
 		// dialog is queued per visit.
-		if (!player.HasSkill (0)) {
+		if (!player.HasSkill (SkillSystem.ID_SKILL_CRITICAL_SHOT)) {
 			InterventionSequence seq = im.GetInterventionSequence ("forest1_dialog5_seq");
 			seq.Reset();
-		} else if (!player.HasSkill(13))
+		} else if (!player.HasSkill(SkillSystem.ID_SKILL_WALL1))
 		{
 			InterventionSequence seq = im.GetInterventionSequence ("forest1_dialog6_seq");
 			seq.Reset ();
 		}
-		else if (!player.HasSkill(26))
+		else if (!player.HasSkill(SkillSystem.ID_SKILL_SPELL_EXPLOSION1))
 		{
 			InterventionSequence seq = im.GetInterventionSequence ("forest1_dialog7_seq");
 			seq.Reset ();

@@ -225,9 +225,9 @@ public class UIScreen_ShopWeapons : UIScreen
 		int discount = 0;
 
 		int weaponCost = weaponDef.GetCost ();
-		if (player.HasSkill (7)) 
+		if (player.HasSkill (SkillSystem.ID_SKILL_BARGAIN)) 
 		{
-			float value = SkillSystem.GetSkillValue(7);
+			float value = SkillSystem.GetSkillValue(SkillSystem.ID_SKILL_BARGAIN);
 			weaponCost -= ((int)(value * weaponCost / 100f));
 		}
 
