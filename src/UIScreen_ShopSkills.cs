@@ -118,7 +118,6 @@ public class UIScreen_ShopSkills : UIScreen
 		
 		// The cost is read before spending, so the charge is the price of the level being bought.
 		int skillCost = SkillSystem.GetSkillCost (skillDef);
-		int currentCurrency = player.GetCurrency (skillDef.CurrencyType);
 		
 		if (CheckBuyRequirements (skillDef) 
 			    && UIActions.GetInstance ().SpendCurrency (skillDef.CurrencyType, skillCost) == true) {

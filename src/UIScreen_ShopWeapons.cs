@@ -222,8 +222,6 @@ public class UIScreen_ShopWeapons : UIScreen
 	{
 		GameDataPlayer player = GameData.GetInstance ().GetPlayerData ();
 
-		int discount = 0;
-
 		int weaponCost = weaponDef.GetCost ();
 		if (player.HasSkill (SkillSystem.ID_SKILL_BARGAIN)) 
 		{
