@@ -34,7 +34,7 @@ public class UIScreen_TopBar : SGScene
 			m_levelSprite.gameObject.SetActive(true);
 			// Fill ratio of experience against the amount needed for the next level. For example,
 			// 50 of 200 gives 0.25.
-			float expNormalized = (float)playerData.Experience / (float)SkillSystem.GetNextLevelExperience(playerLevel);
+			float expNormalized = (float)playerData.Experience / SkillSystem.GetNextLevelExperience(playerLevel);
 			m_levelSprite.fillAmount = expNormalized;
 		}
 	}
@@ -46,7 +46,7 @@ public class UIScreen_TopBar : SGScene
 		{
 			// Cancels a running tween so two animations do not write to the label at once.
 			LeanTween.cancel(m_softCurrencyLabel.gameObject);
-			LeanTween.value(m_softCurrencyLabel.gameObject, (float)previousAmount, (float)currentAmount, 0.5f).setOnUpdate(
+			LeanTween.value(m_softCurrencyLabel.gameObject, previousAmount, currentAmount, 0.5f).setOnUpdate(
 				(float val)=>
 				{
 					int valnew = (int)val;
@@ -57,7 +57,7 @@ public class UIScreen_TopBar : SGScene
 		else
 		{
 			LeanTween.cancel(m_hardCurrencyLabel.gameObject);
-			LeanTween.value(m_hardCurrencyLabel.gameObject, (float)previousAmount, (float)currentAmount, 0.5f).setOnUpdate(
+			LeanTween.value(m_hardCurrencyLabel.gameObject, previousAmount, currentAmount, 0.5f).setOnUpdate(
 				(float val)=>
 				{
 					int valnew = (int)val;

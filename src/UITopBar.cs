@@ -113,7 +113,7 @@ public class UITopBar : MonoBehaviour {
         m_experience = playerDataPlayer.GetExperience();
         // The fill is the experience divided by the level's requirement. For example, 150 of 600
         // gives 0.25. A requirement of zero would give an infinite or NaN fill.
-        float currentFill = (float)m_experience / (float)SkillSystem.GetNextLevelExperience( m_currentLevel );
+        float currentFill = (float)m_experience / SkillSystem.GetNextLevelExperience( m_currentLevel );
         m_expBar.value = currentFill;
     }
         
@@ -152,7 +152,7 @@ public class UITopBar : MonoBehaviour {
                     value -= previousNextLevelExp;
                 }
         
-                float currentFill = (float) value / (float) nextLevelExp;
+                float currentFill = (float) value / nextLevelExp;
                 m_expBar.value = currentFill;
             } );
     }
