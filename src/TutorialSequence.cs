@@ -69,12 +69,12 @@ public class TutorialSequence
     /// </summary>
     public bool IsUnlockedAt()
     {
-        var playerData = GameData.GetInstance().GetLevelData();
+        var levelData = GameData.GetInstance().GetLevelData();
 
         var mission = m_definition.GetUnlockAtMission();
         if (!string.IsNullOrEmpty(mission))
         {
-            return playerData.IsLevelUnlocked(mission) && playerData.GetCurrentWave(mission) >= m_definition.GetUnlockAtWave();
+            return levelData.IsLevelUnlocked(mission) && levelData.GetCurrentWave(mission) >= m_definition.GetUnlockAtWave();
         }
 
         return true;

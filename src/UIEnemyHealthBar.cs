@@ -76,13 +76,13 @@ public class UIEnemyHealthBar : MonoBehaviour {
         m_bar.alpha = 0;
 
         //parent script to dialog to follow object
-        UIFollowTarget m_followScript = m_healthBarObj.AddComponent<UIFollowTarget> ();
+        UIFollowTarget followScript = m_healthBarObj.AddComponent<UIFollowTarget> ();
 
-        m_followScript.target = transform;
-        m_followScript.gameCamera = gameCamera;
-        m_followScript.uiCamera = UICamera;
+        followScript.target = transform;
+        followScript.gameCamera = gameCamera;
+        followScript.uiCamera = UICamera;
         // The bar is hidden while its target is off-screen.
-        m_followScript.disableIfInvisible = true;
+        followScript.disableIfInvisible = true;
 
         // Marked hidden so that Update triggers the fade-in the first time the enemy wants the bar
         // shown.

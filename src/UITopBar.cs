@@ -79,12 +79,12 @@ public class UITopBar : MonoBehaviour {
     //--------------------------------------------------------------------------
 	public void UpdateCurrency() {
 		//update label
-		GameDataPlayer playerDataPlayer = GameData.GetInstance().GetPlayerData ();
+		GameDataPlayer playerData = GameData.GetInstance().GetPlayerData ();
 
 		// Takes the stored amounts directly, so any running count-up is overridden by the saved
 		// values.
-		m_softCurrency = playerDataPlayer.GetCurrency ( ECurrencyType.SoftCurrency );
-		m_hardCurrency = playerDataPlayer.GetCurrency ( ECurrencyType.HardCurrency );
+		m_softCurrency = playerData.GetCurrency ( ECurrencyType.SoftCurrency );
+		m_hardCurrency = playerData.GetCurrency ( ECurrencyType.HardCurrency );
 
 	    m_softCurrencyLabel.text = string.Empty + m_softCurrency;
 	    m_hardCurrencyLabel.text = string.Empty + m_hardCurrency;
@@ -107,10 +107,10 @@ public class UITopBar : MonoBehaviour {
             return;
         }
         
-        GameDataPlayer playerDataPlayer = GameData.GetInstance().GetPlayerData();
-        m_currentLevel = playerDataPlayer.GetLevel();
+        GameDataPlayer playerData = GameData.GetInstance().GetPlayerData();
+        m_currentLevel = playerData.GetLevel();
         m_levelLabel.text = "Level: "+m_currentLevel.ToString();
-        m_experience = playerDataPlayer.GetExperience();
+        m_experience = playerData.GetExperience();
         // The fill is the experience divided by the level's requirement. For example, 150 of 600
         // gives 0.25. A requirement of zero would give an infinite or NaN fill.
         float currentFill = (float)m_experience / SkillSystem.GetNextLevelExperience( m_currentLevel );
