@@ -35,10 +35,10 @@ public class UIScreen_MainMenu : UIScreen
     /// Static so popups can set it without holding a menu instance; while it is true, ShowButtons
     /// does nothing.
     /// </summary>
-    private static bool m_isCreatingProfile;
+    private static bool s_isCreatingProfile;
 
-    private UIScreen_MainMenu.OnHidden m_onButtonsHidden;
-    private UIScreen_MainMenu.OnHidden m_onMenuHidden;
+    private OnHidden m_onButtonsHidden;
+    private OnHidden m_onMenuHidden;
 
 
     private delegate void OnHidden(); 
@@ -168,7 +168,7 @@ public class UIScreen_MainMenu : UIScreen
     /// </summary>
     private void ShowButtons(SSController ctrl = null)
     {
-        if (m_isCreatingProfile)
+        if (s_isCreatingProfile)
         {
             return;
         }
@@ -202,11 +202,11 @@ public class UIScreen_MainMenu : UIScreen
 
     private void DisplayProfiles()
     {
-        GameSceneManager.GetInstance().ShowPopUp("Popup_Profiles", null, null, ShowButtons); ;
+        GameSceneManager.GetInstance().ShowPopUp("Popup_Profiles", null, null, ShowButtons);
     }
 
     public static void SetIsCreatingProfile(bool isCreatingProfile)
     {
-        m_isCreatingProfile = isCreatingProfile;
+        s_isCreatingProfile = isCreatingProfile;
     }
 }
