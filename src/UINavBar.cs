@@ -41,8 +41,6 @@ public class UINavBar : MonoBehaviour {
             return;
         }
         
-        GameDataLevel levelData = gameData.GetLevelData();
-        
 		//check for different shops
 		if( gameData.IsFeatureUnlocked( "SkillsShop" ) ) {
 			m_skillsShop.SetActive (true);
