@@ -222,12 +222,10 @@ public class UIScreen_ShopWeapons : UIScreen
 	{
 		GameDataPlayer player = GameData.GetInstance ().GetPlayerData ();
 
-		int discount = 0;
-
 		int weaponCost = weaponDef.GetCost ();
-		if (player.HasSkill (7)) 
+		if (player.HasSkill (SkillSystem.ID_SKILL_BARGAIN)) 
 		{
-			float value = SkillSystem.GetSkillValue(7);
+			float value = SkillSystem.GetSkillValue(SkillSystem.ID_SKILL_BARGAIN);
 			weaponCost -= ((int)(value * weaponCost / 100f));
 		}
 
